@@ -1,0 +1,14 @@
+using Lorneren.DealerEval.Application.Data;
+using Lorneren.DealerEval.Application.Features.Report.Models;
+using Lorneren.DealerEval.Application.Features.Report.Queries.GenerateSummaryReport;
+using Lorneren.DealerEval.Application.Features.Report.Queries.GetCustomReportMetrics;
+using System.Threading;
+
+namespace Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
+
+public interface IReportService
+{
+    Task<PagedResult<EvaluationSummaryReportViewModel>> GenerateSummaryAsync(GenerateSummaryReport.Query request);
+    Task<CustomReportMetricsViewModel> GetReportMetricsAsync(GetCustomReportMetrics.Query request);
+    Task<byte[]> GetCustomReportCsvExportAsync(Application.Features.Evaluations.Queries.GetCustomReportCsv.Query request, CancellationToken cancellationToken);
+}

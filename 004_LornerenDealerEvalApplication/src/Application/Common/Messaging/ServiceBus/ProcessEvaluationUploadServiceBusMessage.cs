@@ -1,0 +1,9 @@
+namespace Lorneren.DealerEval.Application.Common.Messaging.ServiceBus
+{
+    public class ProcessEvaluationUploadServiceBusMessage(Guid sessionId, string uploadedByAuth0Id) : ServiceBusMessage
+    {
+        public override string MessageType { get => nameof(ProcessEvaluationUploadServiceBusMessage); }
+        public Guid SessionId { get => sessionId; }
+        public string UploadedByAuth0Id { get => uploadedByAuth0Id; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lorneren.DealerEval.Application.Common.Messaging.ServiceBus
+{
+    public class ProcessUserAccountUploadServiceBusMessage(Guid sessionId, string uploadedByAuth0Id, string fileName, Uri blobUri) : ServiceBusMessage
+    {
+        public override string MessageType { get => nameof(ProcessUserAccountUploadServiceBusMessage); }
+        public Guid SessionId { get => sessionId; }
+        public string UploadedByAuth0Id { get => uploadedByAuth0Id; }
+        public string FileName { get => fileName; }
+        public Uri BlobUri { get => blobUri; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lorneren.DealerEval.Application.Features.Evaluations.Models;
+
+public enum OverrideRequestType
+{
+    Add,
+    Remove
+}

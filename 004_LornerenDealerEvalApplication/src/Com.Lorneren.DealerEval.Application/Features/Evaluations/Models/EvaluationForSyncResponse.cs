@@ -1,0 +1,24 @@
+namespace Lorneren.DealerEval.Application.Features.Evaluations.Models;
+
+public class EvaluationForSyncResponse
+{
+	public Guid EvaluationId { get; set; }
+	public int EvaluationTypeId { get; set; }
+    public int DealerId { get; set; }
+	public Guid QuestionnaireId { get; set; }
+	public string QuestionnaireName { get; set; }
+	public int QuestionnaireLevel { get; set; }
+	public int QuestionnaireBusinessUnitId { get; set; }
+	public int QuestionnaireRoleId { get; set; }
+	public DateTime CreatedDateUtc { get; set; }
+	public string CreatedByAuth0Id { get; set; }
+	public string CreatedByFirstName { get; set; }
+	public string CreatedByLastName { get; set; }
+	public string CreatedByEmailAddress { get; set; }
+	public DateTime? CompletedDateUtc { get; set; }
+	public DateTime? UploadedDateUtc { get; set; }
+	public int EvaluationStatusId { get; set; }
+	public DateTime LastEvaluationStatusDateUtc { get; set; }
+	public IList<EvaluationAnswerForSyncResponse> Answers { get; set; } = new List<EvaluationAnswerForSyncResponse>();
+	public IList<EvaluationHistoryForSyncResponse> History { get; set; } = new List<EvaluationHistoryForSyncResponse>();
+}

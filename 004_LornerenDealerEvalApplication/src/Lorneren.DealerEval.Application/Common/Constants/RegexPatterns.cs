@@ -1,0 +1,7 @@
+namespace Lorneren.DealerEval.Application.Common.Constants
+{
+    public static class RegexPatterns
+    {
+        public const string InvalidFileNameCharacters = "[\\\\/:*?\"<>|]";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lorneren.DealerEval.Application.Common.Interfaces
+{
+    public interface IHasName
+    {
+        string Name { get; }
+    }
+}
