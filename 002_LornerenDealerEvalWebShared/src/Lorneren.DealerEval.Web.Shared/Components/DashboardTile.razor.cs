@@ -4,6 +4,9 @@ namespace Lorneren.DealerEval.Web.Shared.Components;
 
 public partial class DashboardTile
 {
+	[Inject]
+	private NavigationManager NavigationManager { get; set; } = default!;
+
 	[Parameter]
 	public string ImageUrl { get; set; } = default!;
 

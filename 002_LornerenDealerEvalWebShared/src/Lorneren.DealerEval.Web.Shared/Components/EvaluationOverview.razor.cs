@@ -92,7 +92,7 @@ public partial class EvaluationOverview : ComponentBase
 			return;
 		}
 
-		await _evaluationService.AddOverrideRequestAsync(_evaluationOverview.Id, overrideRequest);
+		await _evaluationService.AddOverrideRequestAsync(_evaluationOverview.Id, overrideRequest, default);
 		await RefreshEvaluationOverviewAsync();
 	}
 
@@ -116,7 +116,7 @@ public partial class EvaluationOverview : ComponentBase
 		_pdfDownloading = true;
 		StateHasChanged();
 
-		byte[] data = await _evaluationService.GetPdfExportAsync(_evaluationId);
+		byte[] data = await _evaluationService.GetPdfExportAsync(_evaluationId, default);
 		string fileName = GetEvaluationExportFileName("pdf");
 		await FileUtil.SaveAs(_jsModule, fileName, data);
 
@@ -129,7 +129,7 @@ public partial class EvaluationOverview : ComponentBase
 		_csvDownloading = true;
 		StateHasChanged();
 
-		byte[] data = await _evaluationService.GetCsvExportAsync(_evaluationId);
+		byte[] data = await _evaluationService.GetCsvExportAsync(_evaluationId, default);
 		string fileName = GetEvaluationExportFileName("csv");
 		await FileUtil.SaveAs(_jsModule, fileName, data);
 

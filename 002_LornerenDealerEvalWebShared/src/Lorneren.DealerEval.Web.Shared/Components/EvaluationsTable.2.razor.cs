@@ -41,7 +41,7 @@ public class EvaluationsTable : ComponentBase
     {
         builder.OpenComponent<MudTable<EvaluationViewModel>>(0);
         builder.AddComponentParameter(1, "Loading", false);
-        builder.AddComponentParameter(2, "ServerData", ServerReload);
+        builder.AddComponentParameter(2, "ServerData", ServerReload == null ? null : new Func<TableState, CancellationToken, Task<TableData<EvaluationViewModel>>>((state, _) => ServerReload(state)));
         builder.AddComponentParameter(3, "SortLabel", "Sort By");
         builder.AddComponentParameter(4, "Dense", true);
         builder.AddComponentParameter(5, "Elevation", 0);

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Lorneren.DealerEval.Application.Features.Dealers.Models.Commands;
-using Lorneren.DealerEval.Application.Features.Evaluations.Commands.OverrideEvaluation;
+using static Lorneren.DealerEval.Application.Features.Evaluations.Commands.OverrideEvaluation;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
 using FluentValidation.Results;
-using Lorneren.DealerEval.Domain.Constants;
 using MudBlazor;
 using FluentValidation;
 using Lorneren.DealerEval.Web.Shared.Services;
@@ -61,7 +59,7 @@ namespace Lorneren.DealerEval.Web.Shared.Components
                 __builder2.AddComponentParameter(26, "Variant", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>((global::MudBlazor.Variant)(global::MudBlazor.Variant.Filled)));
                 __builder2.AddComponentParameter(27, "OnClick", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Ok)));
                 __builder2.AddComponentParameter(28, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>((global::MudBlazor.Size)(global::MudBlazor.Size.Large)));
-                __builder2.AddComponentParameter(29, "DisableElevation", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((global::System.Boolean)(true)));
+                __builder2.AddComponentParameter(29, "DropShadow", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((global::System.Boolean)(false)));
                 __builder2.AddAttribute(30, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.AddContent(31, RequestType == OverrideRequestType.Add ? "Override" : "Remove Override");
                 }
@@ -112,6 +110,6 @@ namespace Lorneren.DealerEval.Web.Shared.Components
             return false;
         }
         public static readonly DialogOptions DefaultOptions = new DialogOptions()
-            { CloseButton = true, DisableBackdropClick = false, MaxWidth = MaxWidth.Large };
+            { CloseButton = true, BackdropClick = true, MaxWidth = MaxWidth.Large };
     }
 }

@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using System.Net.Http.Json;
 

@@ -1,9 +1,9 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
-using Lorneren.DealerEval.Application.Features.Evaluations.Queries.GetCustomReportCsv;
+using Lorneren.DealerEval.Application.Features.Evaluations.Queries;
 using Lorneren.DealerEval.Application.Features.Report.Models;
-using Lorneren.DealerEval.Application.Features.Report.Queries.GenerateSummaryReport;
-using Lorneren.DealerEval.Application.Features.Report.Queries.GetCustomReportMetrics;
+using Lorneren.DealerEval.Application.Features.Report.Queries;
+using Lorneren.DealerEval.Application.Features.Report.Queries;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using System.Net.Http.Json;
 

@@ -4,7 +4,7 @@ using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
 using Lorneren.DealerEval.Application.Features.DSMs.Models;
-using Lorneren.DealerEval.Application.Features.DSMs.Queries.SearchDSMs;
+using static Lorneren.DealerEval.Application.Features.DSMs.Queries.SearchDSMs;
 using Lorneren.DealerEval.Application.Features.Zones.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

@@ -285,6 +285,9 @@ namespace Lorneren.DealerEval.Domain.Data.Dealer.Migrations
                     b.Property<int>("QuestionnaireRoleId")
                         .HasColumnType("INTEGER");
 
+                    b.Property<int>("QuestionnaireTypeId")
+                        .HasColumnType("INTEGER");
+
                     b.Property<DateTime?>("UploadedDateUtc")
                         .HasColumnType("TEXT");
 
@@ -348,6 +351,9 @@ namespace Lorneren.DealerEval.Domain.Data.Dealer.Migrations
 
                     b.Property<string>("QuestionnaireName")
                         .HasColumnType("TEXT");
+
+                    b.Property<int>("QuestionnaireTypeId")
+                        .HasColumnType("INTEGER");
 
                     b.Property<int>("RoleId")
                         .HasColumnType("INTEGER");

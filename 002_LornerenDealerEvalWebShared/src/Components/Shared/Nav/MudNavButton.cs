@@ -31,7 +31,7 @@ namespace Lorneren.DealerEval.Web.Shared.Components
 
         protected override void OnParametersSet()
         {
-            _hrefAbsolute = Link == null ? null : NavigationManager.ToAbsoluteUri(Link).AbsoluteUri;
+            _hrefAbsolute = Href == null ? null : NavigationManager.ToAbsoluteUri(Href).AbsoluteUri;
             _isActive = ShouldMatch(NavigationManager.Uri);
 
             // Store the new class

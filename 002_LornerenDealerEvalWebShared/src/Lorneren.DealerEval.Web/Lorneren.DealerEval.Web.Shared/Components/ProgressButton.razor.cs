@@ -86,7 +86,7 @@ namespace Lorneren.DealerEval.Web.Shared.Components
             builder.AddComponentParameter(10, "IconClass", IconClass);
             builder.AddComponentParameter(11, "Size", Size);
             builder.AddComponentParameter(12, "FullWidth", FullWidth);
-            builder.AddComponentParameter(13, "DisableElevation", DisableElevation);
+            builder.AddComponentParameter(13, "DropShadow", !DisableElevation);
             builder.AddAttribute(14, "ChildContent", (RenderFragment)RenderButtonContent);
             builder.CloseComponent();
         }

@@ -1,6 +1,4 @@
 using Lorneren.DealerEval.Application.Common.Models;
-using Lorneren.DealerEval.Application.Features.Evaluation.Models;
-using Lorneren.DealerEval.Application.Features.Evaluation.Queries.Paginate;
 using Lorneren.DealerEval.Application.Features.Report.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -49,7 +47,7 @@ namespace Lorneren.DealerEval.Web.Shared.Components
         {
             builder.OpenComponent<MudTable<EvaluationSummaryReportViewModel>>(0);
             builder.AddComponentParameter(1, "Dense", false);
-            builder.AddComponentParameter(2, "ServerData", ServerReload);
+            builder.AddComponentParameter(2, "ServerData", new Func<TableState, CancellationToken, Task<TableData<EvaluationSummaryReportViewModel>>>((state, _) => ServerReload(state)));
             builder.AddComponentParameter(3, "SortLabel", "Sort By");
             builder.AddComponentParameter(4, "Hover", true);
             builder.AddComponentParameter(5, "Elevation", 0);
@@ -171,14 +169,12 @@ namespace Lorneren.DealerEval.Web.Shared.Components
             builder.AddAttribute(88, "ChildContent", (RenderFragment)(menu =>
             {
                 menu.OpenComponent<MudMenuItem>(89);
-                menu.AddComponentParameter(90, "OnTouch", EventCallback.Factory.Create<TouchEventArgs>(this, () => OnView.InvokeAsync(context.EvalMonth)));
                 menu.AddComponentParameter(91, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnView.InvokeAsync(context.EvalMonth)));
                 menu.AddAttribute(92, "ChildContent", (RenderFragment)(item => item.AddMarkupContent(93, "View")));
                 menu.CloseComponent();
 
                 menu.OpenComponent<MudMenuItem>(95);
                 menu.AddComponentParameter(96, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnDownloadAsync(context.EvalMonth)));
-                menu.AddComponentParameter(97, "OnTouch", EventCallback.Factory.Create<TouchEventArgs>(this, () => OnDownloadAsync(context.EvalMonth)));
                 menu.AddComponentParameter(98, "Disabled", _isDownloading);
                 menu.AddAttribute(99, "ChildContent", (RenderFragment)RenderExportLabel);
                 menu.CloseComponent();

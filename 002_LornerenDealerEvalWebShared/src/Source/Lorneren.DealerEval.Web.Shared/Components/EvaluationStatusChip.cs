@@ -28,7 +28,7 @@ public class EvaluationStatusChip : ComponentBase
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<MudChip>(0);
+        __builder.OpenComponent<MudChip<string>>(0);
         __builder.AddComponentParameter(1, "Label", true);
         __builder.AddComponentParameter(2, "Class", Class);
         __builder.AddComponentParameter(3, "Size", Size);

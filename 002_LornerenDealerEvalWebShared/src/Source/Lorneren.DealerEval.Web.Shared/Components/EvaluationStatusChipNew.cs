@@ -27,7 +27,7 @@ public class EvaluationStatusChipNew : ComponentBase
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
-        builder.OpenComponent<MudBlazor.MudChip>(0);
+        builder.OpenComponent<MudBlazor.MudChip<string>>(0);
         builder.AddComponentParameter(1, "Label", true);
         builder.AddComponentParameter(2, "Class", "m-0 eval-status-chip");
         builder.AddComponentParameter(3, "Size", Size);

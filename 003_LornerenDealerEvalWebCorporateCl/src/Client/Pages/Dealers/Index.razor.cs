@@ -2,7 +2,7 @@ using System.Net.Http;
 using Fluxor;
 using Fluxor.Blazor.Web.Components;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
@@ -70,16 +70,16 @@ public partial class Index
             BusinessUnitIds = [_businessUnitId],
             SearchCriteria = _searchString,
             DealerLevels = _selectedLevels.Select(x => x.Value).ToList(),
-            SalesZoneIds = _selectedZones.Where(x => x.Type == ManagerType.Dsm)
+            SalesZoneIds = _selectedZones.Where(x => x.Type == ManagerType.Sales)
                 .Select(z => z.Zone.Id)
                 .ToList(),
-            SalesDistrictIds = _selectedDistricts.Where(x => x.Type == ManagerType.Dsm)
+            SalesDistrictIds = _selectedDistricts.Where(x => x.Type == ManagerType.Sales)
                 .Select(d => d.Id)
                 .ToList(),
-            DbmZoneIds = _selectedZones.Where(x => x.Type == ManagerType.Dbm)
+            DbmZoneIds = _selectedZones.Where(x => x.Type == ManagerType.DBM)
                 .Select(z => z.Zone.Id)
                 .ToList(),
-            DbmDistrictIds = _selectedDistricts.Where(x => x.Type == ManagerType.Dbm)
+            DbmDistrictIds = _selectedDistricts.Where(x => x.Type == ManagerType.DBM)
                 .Select(d => d.Id)
                 .ToList(),
             DbmComplianceStatusIds = _selectedStatusesByType?.DbmEvaluationStatusIds ?? [],

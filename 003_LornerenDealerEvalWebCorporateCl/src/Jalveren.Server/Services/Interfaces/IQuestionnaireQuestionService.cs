@@ -1,6 +1,6 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
-using Lorneren.DealerEval.Application.Features.QuestionnaireQuestionQuestions.Queries.SearchQuestionnaireQuestionHistory;
+using Lorneren.DealerEval.Application.Features.QuestionnaireQuestionQuestions.Queries;
 using Lorneren.DealerEval.Application.Features.QuestionnaireQuestions.Models;
 using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;

@@ -1,9 +1,9 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
-using Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaireHistory;
+using Lorneren.DealerEval.Application.Features.Questionnaires.Queries;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
-using Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
+using Lorneren.DealerEval.Application.Features.Questionnaires.Queries;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 

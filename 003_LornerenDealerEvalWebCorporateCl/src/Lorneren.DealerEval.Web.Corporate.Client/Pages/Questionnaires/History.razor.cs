@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Common.Extensions;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
-using Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaireHistory;
+using static Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaireHistory;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared;

@@ -4,7 +4,7 @@ using AutoMapper;
 using Fluxor;
 using Lorneren.DealerEval.Application.Common.Enums;
 using Lorneren.DealerEval.Application.Common.Models;
-using Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
+using static Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Domain.Identity;

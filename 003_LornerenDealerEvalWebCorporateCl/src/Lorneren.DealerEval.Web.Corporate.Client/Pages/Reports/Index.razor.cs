@@ -7,7 +7,7 @@ using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Evaluations.Queries;
-using Lorneren.DealerEval.Application.Features.Evaluations.Queries.GetEvaluationsCsv;
+using static Lorneren.DealerEval.Application.Features.Evaluations.Queries.GetEvaluationsCsv;
 using Lorneren.DealerEval.Application.Features.Report.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Models;

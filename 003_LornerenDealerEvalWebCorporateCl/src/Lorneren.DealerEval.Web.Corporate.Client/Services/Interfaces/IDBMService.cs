@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.DBMs.Models;
-using Lorneren.DealerEval.Application.Features.DBMs.Queries.SearchDBMs;
-using Lorneren.DealerEval.Application.Features.DBMs.Queries.GetDBMDealersCsv;
+using Lorneren.DealerEval.Application.Features.DBMs.Queries;
+using Lorneren.DealerEval.Application.Features.DBMs.Queries;
 using System.Threading;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.DSMs.Models;
-using Lorneren.DealerEval.Application.Features.DSMs.Queries.SearchDSMs;
-using Lorneren.DealerEval.Application.Features.DSMs.Queries.GetDSMDealersCsv;
+using Lorneren.DealerEval.Application.Features.DSMs.Queries;
+using Lorneren.DealerEval.Application.Features.DSMs.Queries;
 using System.Threading;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

@@ -1,5 +1,5 @@
 using Lorneren.DealerEval.Application.Features.Districts.Models;
-using Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts;
+using Lorneren.DealerEval.Application.Features.Districts.Queries;
 using System.Collections.Generic;
 using System.Threading;
 

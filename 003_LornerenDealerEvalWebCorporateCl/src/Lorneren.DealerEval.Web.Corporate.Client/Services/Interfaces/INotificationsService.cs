@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Features.Notifications.Models;
-using Lorneren.DealerEval.Application.Features.Notifications.Commands.CreateNotification;
-using Lorneren.DealerEval.Application.Features.Notifications.Commands.UpdateNotification;
-using Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
+using Lorneren.DealerEval.Application.Features.Notifications.Commands;
+using Lorneren.DealerEval.Application.Features.Notifications.Commands;
+using Lorneren.DealerEval.Application.Features.Notifications.Queries;
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
 using System.Threading;

@@ -1,7 +1,7 @@
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Report.Models;
-using Lorneren.DealerEval.Application.Features.Report.Queries.GenerateSummaryReport;
-using Lorneren.DealerEval.Application.Features.Report.Queries.GetCustomReportMetrics;
+using Lorneren.DealerEval.Application.Features.Report.Queries;
+using Lorneren.DealerEval.Application.Features.Report.Queries;
 using System.Threading;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

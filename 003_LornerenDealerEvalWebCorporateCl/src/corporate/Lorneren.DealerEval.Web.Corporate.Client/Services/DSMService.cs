@@ -1,5 +1,5 @@
 using Lorneren.DealerEval.Application.Features.DSMs.Models;
-using Lorneren.DealerEval.Application.Features.DSMs.Queries.SearchDSMs;
+using static Lorneren.DealerEval.Application.Features.DSMs.Queries.SearchDSMs;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;

@@ -1,6 +1,6 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
-using Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts;
+using static Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using System.Net.Http.Json;
 

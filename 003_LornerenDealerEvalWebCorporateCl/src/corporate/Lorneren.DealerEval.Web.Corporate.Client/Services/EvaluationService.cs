@@ -3,7 +3,7 @@ using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
 using GetEvaluationsCsv = Lorneren.DealerEval.Application.Features.Evaluations.Queries.GetEvaluationsCsv;
 using SearchEvaluationHistory = Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluationHistory;
-using Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluations;
+using static Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluations;
 using Lorneren.DealerEval.Web.Shared.Services.Interfaces;
 using System.Net.Http.Json;
 

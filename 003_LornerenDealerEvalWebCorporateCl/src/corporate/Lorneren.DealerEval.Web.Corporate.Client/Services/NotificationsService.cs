@@ -1,9 +1,9 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
-using Lorneren.DealerEval.Application.Features.Notifications.Commands.CreateNotification;
+using static Lorneren.DealerEval.Application.Features.Notifications.Commands.CreateNotification;
 using UpdateNotification = Lorneren.DealerEval.Application.Features.Notifications.Commands.UpdateNotification;
 using Lorneren.DealerEval.Application.Features.Notifications.Models;
-using Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
+using static Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using System.Net.Http.Json;
 

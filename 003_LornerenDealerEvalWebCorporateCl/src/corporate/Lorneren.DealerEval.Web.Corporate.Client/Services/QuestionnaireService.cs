@@ -2,7 +2,7 @@ using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
 using SearchQuestionnaireHistory = Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaireHistory;
-using Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
+using static Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using System.Net.Http.Json;

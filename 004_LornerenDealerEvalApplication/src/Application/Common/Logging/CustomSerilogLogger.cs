@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Serilog;
 
 namespace Lorneren.DealerEval.Application.Common.Logging;
 

@@ -1,4 +1,3 @@
-using Lorneren.DealerEval.Domain.Common.Enums;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 
 namespace Lorneren.DealerEval.Application.Features.Questionnaires.Models;

@@ -1,4 +1,3 @@
-using Lorneren.DealerEval.Domain.Common.Enums;
 
 namespace Lorneren.DealerEval.Application.Features.QuestionnaireQuestions.Models;
 

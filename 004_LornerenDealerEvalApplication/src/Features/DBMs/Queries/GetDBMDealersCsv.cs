@@ -2,7 +2,7 @@ using System.Security.Claims;
 using CsvHelper.Configuration;
 using Lorneren.DealerEval.Application.Common.Interfaces;
 using Lorneren.DealerEval.Application.Common.Utilities;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 
 namespace Lorneren.DealerEval.Application.Features.DBMs.Queries;
 

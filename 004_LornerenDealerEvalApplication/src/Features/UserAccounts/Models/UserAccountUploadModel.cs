@@ -2,6 +2,17 @@ using CsvHelper.Configuration;
 
 namespace Lorneren.DealerEval.Application.Features.UserAccounts.Models;
 
+public class UserAccountUploadModel
+{
+    public string? FirstName { get; set; }
+    public string? LastName { get; set; }
+    public string? EmailAddress { get; set; }
+    public string? ZoneDistrict { get; set; }
+    public string? Zone { get; set; }
+    public string? Type { get; set; }
+    public string? BusinessUnits { get; set; }
+}
+
 internal class UserAccountUploadMap : ClassMap<UserAccountUploadModel>
 {
     public UserAccountUploadMap()

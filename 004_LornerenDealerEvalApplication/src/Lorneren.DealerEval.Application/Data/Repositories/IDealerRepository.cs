@@ -1,5 +1,4 @@
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.GetDealers;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Entities.StoredProcedures;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
-using Lorneren.DealerEval.Application.Features.Evaluations.Queries.Common;
-using Lorneren.DealerEval.Application.Features.Uploads.Common.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Entities.StoredProcedures;
 using System.Collections.Generic;

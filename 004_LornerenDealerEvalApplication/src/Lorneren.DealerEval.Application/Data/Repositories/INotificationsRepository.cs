@@ -1,12 +1,11 @@
 using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
-using Lorneren.DealerEval.Application.Features.Uploads.Common.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Entities.StoredProcedures;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Lorneren.DealerEval.Application.Features.Notifications.Models;
-using Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
+using static Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
 
 namespace Lorneren.DealerEval.Application.Data.Repositories
 {

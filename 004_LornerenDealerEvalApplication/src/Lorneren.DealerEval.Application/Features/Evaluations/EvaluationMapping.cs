@@ -31,8 +31,8 @@ public class EvaluationMapping : Profile
         CreateMap<MostRecentStatusEvaluation, EvaluationOverviewViewModel>()
             .IncludeBase<MostRecentStatusEvaluation, EvaluationViewModel>()
             .ForMember(dest => dest.QuestionnaireLevel, opts => opts.MapFrom(src => src.QuestionnaireLevel))
-            .ForMember(dest => dest.QuestionnaireBusinessUnit, opts => opts.MapFrom(src => src.NavigationAdminQuestionnaire.BusinessUnitIdBeingEvaluated))
-            .ForMember(dest => dest.QuestionnaireRole, opts => opts.MapFrom(src => src.NavigationAdminQuestionnaire.ParentRole))
+            .ForMember(dest => dest.QuestionnaireBusinessUnit, opts => opts.MapFrom(src => BusinessUnits.FromValue(src.QuestionnaireBusinessUnitId)))
+            .ForMember(dest => dest.QuestionnaireRole, opts => opts.MapFrom(src => Roles.FromValue(src.QuestionnaireRoleId)))
             .ForMember(dest => dest.QuestionCategories, opts => opts.MapFrom(
                 (src, dest, destMember, context) =>
                     src.EvaluationAnswers.GroupBy(answer => answer.QuestionCategory)

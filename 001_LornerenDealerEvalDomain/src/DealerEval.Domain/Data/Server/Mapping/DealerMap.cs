@@ -5,9 +5,9 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace Lorneren.DealerEval.Domain.Data.Server.Mapping;
 
-public class DealerMap : IEntityTypeConfiguration<Dealer>
+public class DealerMap : IEntityTypeConfiguration<Entities.Dealer>
 {
-    public void Configure(EntityTypeBuilder<Dealer> builder)
+    public void Configure(EntityTypeBuilder<Entities.Dealer> builder)
     {
         builder.ToTable(Table.Name, Table.Schema);
 

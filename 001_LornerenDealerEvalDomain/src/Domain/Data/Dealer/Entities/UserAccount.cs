@@ -1,3 +1,4 @@
+#nullable disable
 namespace Lorneren.DealerEval.Domain.Data.Dealer.Entities;
 
 public class UserAccount

@@ -21,7 +21,7 @@ public interface IEvaluation : ISoftDeletable
     int? UploadedByUserAccountId { get; set; }
     DateTime? UploadedDateUtc { get; set; }
     UserAccount CreatedByUserAccount { get; set; }
-    Dealer Dealer { get; set; }
+    Entities.Dealer Dealer { get; set; }
     UserAccount DeletedByUserAccount { get; set; }
     ICollection<EvaluationAnswer> EvaluationAnswers { get; set; }
     EvaluationType EvaluationType { get; set; }

@@ -32,7 +32,7 @@ public class DealerEvalServerContext : AuditPropertySettingDbContext
 
   public virtual DbSet<DealerList> DealerLists { get; set; } = null!;
 
-  public virtual DbSet<Dealer> Dealers { get; set; } = null!;
+  public virtual DbSet<Entities.Dealer> Dealers { get; set; } = null!;
 
   public virtual DbSet<DealerUpload> DealerUploads { get; set; } = null!;
 
@@ -122,7 +122,7 @@ public class DealerEvalServerContext : AuditPropertySettingDbContext
     modelBuilder.ApplyConfiguration<DealerDetail>(new DealerDetailMap());
     modelBuilder.ApplyConfiguration<DealerImageUpload>(new DealerImageUploadMap());
     modelBuilder.ApplyConfiguration<DealerList>(new DealerListMap());
-    modelBuilder.ApplyConfiguration<Dealer>(new DealerMap());
+    modelBuilder.ApplyConfiguration<Entities.Dealer>(new DealerMap());
     modelBuilder.ApplyConfiguration<DealerUpload>(new DealerUploadMap());
     modelBuilder.ApplyConfiguration<District>(new DistrictMap());
     modelBuilder.ApplyConfiguration<DSMListByBusinessUnit>(new DSMListByBusinessUnitMap());
@@ -162,6 +162,19 @@ public class DealerEvalServerContext : AuditPropertySettingDbContext
     modelBuilder.ApplyConfiguration<UserAccount>(new UserAccountMap());
     modelBuilder.ApplyConfiguration<UserAccountRole>(new UserAccountRoleMap());
     modelBuilder.ApplyConfiguration<Zone>(new ZoneMap());
+
+    if (Database.ProviderName == "Microsoft.EntityFrameworkCore.Sqlite")
+    {
+      // The maps give SQL Server column types (nvarchar(max), "int" identity keys); SQLite takes its own from the CLR types.
+      foreach (var property in modelBuilder.Model.GetEntityTypes().SelectMany(e => e.GetProperties()))
+      {
+        property.SetColumnType(null);
+        if (property.IsShadowProperty() && property.ValueGenerated == Microsoft.EntityFrameworkCore.Metadata.ValueGenerated.OnAddOrUpdate)
+        {
+          property.SetDefaultValueSql("CURRENT_TIMESTAMP"); // temporal period columns, which SQL Server fills itself
+        }
+      }
+    }
 
     ApplySoftDeletableQueryFilters(modelBuilder);
   }

@@ -1,6 +1,6 @@
 #pragma warning disable CS8618
 
-using Lorneren.DealerEval.Application.Features.EvaluationAnswers.Commands.UpdateEvaluationAnswer;
+using static Lorneren.DealerEval.Application.Features.EvaluationAnswers.Commands.UpdateEvaluationAnswer;
 using Lorneren.DealerEval.Application.Features.EvaluationAnswers.Models;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
@@ -326,8 +326,8 @@ public class EvaluationQuestionAnswer : ComponentBase
     {
         foreach (var status in _availableStatuses)
         {
-            builder.OpenComponent<MudSelectItem<int>>(0);
-            builder.AddAttribute(1, "Value", status.Value);
+            builder.OpenComponent<MudSelectItem<EvaluationStatuses>>(0);
+            builder.AddAttribute(1, "Value", status);
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(item => item.AddContent(0, GetStatusName(status))));
             builder.CloseComponent();
         }

@@ -11,9 +11,8 @@ public class CustomReportParameterPanel : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudExpansionPanel>(0);
-        builder.AddComponentParameter(1, "IsInitiallyExpanded", IsInitiallyExpanded);
-        builder.AddComponentParameter(2, "IsExpanded", IsExpanded);
-        builder.AddComponentParameter(3, "IsExpandedChanged", EventCallback.Factory.Create<bool>(this, IsExpandedChangedInternal));
+        builder.AddComponentParameter(2, "Expanded", IsExpanded);
+        builder.AddComponentParameter(3, "ExpandedChanged", EventCallback.Factory.Create<bool>(this, IsExpandedChangedInternal));
         builder.AddComponentParameter(4, "Class", "mb-0 mt-0 mud-paper-outlined border-b-0 border-r-0 border-l-0");
         builder.AddAttribute(5, "TitleContent", (RenderFragment)(titleBuilder =>
         {

@@ -1,6 +1,6 @@
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
 using Lorneren.DealerEval.Application.Features.DSMs.Models;
 using Lorneren.DealerEval.Application.Features.Zones.Models;

@@ -19,7 +19,7 @@ public partial class CustomReportDistrictByTypePicker : DistrictByTypePickerBase
             .Where(x => x.Type == ManagerType.Sales)
             .ToList();
         var dbmDistrictSelections = SelectedDistricts
-            .Where(x => x.Type == ManagerType.Dbm)
+            .Where(x => x.Type == ManagerType.DBM)
             .ToList();
 
         bool isAllDbmSelected = dbmDistrictSelections.Count == 0 ||

@@ -17,7 +17,7 @@ public partial class CustomReportZoneByTypePicker : ZoneByTypePickerBase
         var salesSelections = SelectedZones
             .Where(x => x.Type == ManagerType.Sales);
         var dbmSelections = SelectedZones
-            .Where(x => x.Type == ManagerType.Dbm);
+            .Where(x => x.Type == ManagerType.DBM);
 
         bool isAllDsmSelected = salesSelections.Count() == 0 || salesSelections.Count() == _availableZones.Count();
         bool isAllDbmSelected = dbmSelections.Count() == 0 || dbmSelections.Count() == _availableZones.Count();

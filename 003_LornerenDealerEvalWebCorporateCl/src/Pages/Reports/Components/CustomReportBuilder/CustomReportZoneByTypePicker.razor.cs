@@ -70,7 +70,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Components.Cust
                     foreach (var zone in _availableZones)
                     {
                         groupBuilder.OpenComponent<CheckboxGroupItem<ZoneByType>>(22);
-                        groupBuilder.AddComponentParameter(23, "Value", new ZoneByType(zone, ManagerType.Dbm));
+                        groupBuilder.AddComponentParameter(23, "Value", new ZoneByType(zone, ManagerType.DBM));
                         groupBuilder.CloseComponent();
                     }
                 }));

@@ -2,7 +2,7 @@
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
-using Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluations;
+using static Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluations;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Shared.Components;
 using Lorneren.DealerEval.Web.Shared.Components.DealerImage;
@@ -155,7 +155,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
         {
             var dialog = await DialogService.ShowAsync<OverrideRequestDialog>("Override", new DialogParameters
             {
-                { "RequestType", OverrideRequestType.Override }
+                { "RequestType", OverrideRequestType.Add }
             }, OverrideRequestDialog.DefaultOptions);
 
             var result = await dialog.Result;

@@ -61,7 +61,7 @@ public abstract class ZoneByTypePickerBase : FluxorComponent
 
     protected string GetZonesMultiSelectText(List<string> selectedZoneNames)
     {
-        var dsms = SelectedZones.Where(x => x.Type == ManagerType.DSM);
+        var dsms = SelectedZones.Where(x => x.Type == ManagerType.Sales);
         var dbms = SelectedZones.Where(x => x.Type == ManagerType.DBM);
         var allDSMSelected = dsms.Count() == 0 || dsms.Count() == _availableZones.Count();
         var allDBMSelected = dbms.Count() == 0 || dbms.Count() == _availableZones.Count();

@@ -9,7 +9,7 @@ using Lorneren.DealerEval.Application.Common.Messaging.ServiceBus.Interfaces;
 using Lorneren.DealerEval.Application.Common.Messaging.ServiceBus;
 using Lorneren.DealerEval.Application.Configuration;
 using Lorneren.DealerEval.Application.Data.Repositories;
-using Lorneren.DealerEval.Domain.Data.Dealer.Entities;
+using Evaluation = Lorneren.DealerEval.Domain.Data.Dealer.Entities.Evaluation;
 using MediatR;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

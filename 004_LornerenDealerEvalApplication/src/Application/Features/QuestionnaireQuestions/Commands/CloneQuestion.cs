@@ -57,7 +57,7 @@ public static class CloneQuestion
       _repo.Add(newQuestion);
       await _repo.SaveChangesAsync(cancellationToken);
 
-      return question.QuestionnaireQuestionId;
+      return newQuestion.QuestionnaireQuestionId;
     }
 
     private async Task<int> GetNextSortOrder(QuestionnaireQuestion question, CancellationToken cancellationToken)

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Storage;
 
 namespace Lorneren.DealerEval.Application.Data.Repositories;
 
-public interface IRepository<TEntity>
+public interface IRepository<TEntity> where TEntity : class
 {
     #region Methods
 
@@ -40,6 +40,28 @@ public interface IRepository<TEntity>
 
     Task<TEntity> FirstOrDefaultAsync(Expression<Func<TEntity, bool>> predicate,
         CancellationToken cancellationToken);
+
+    Task<TResult> FirstOrDefaultAsync<TResult>(
+        Expression<Func<TEntity, bool>> expression,
+        Expression<Func<TEntity, TResult>> projection,
+        CancellationToken cancellationToken);
+
+    Task<TResult?> FirstOrDefaultNullableAsync<TResult>(
+        Expression<Func<TEntity, bool>> expression,
+        Expression<Func<TEntity, TResult?>> projection,
+        CancellationToken cancellationToken)
+        where TResult : struct;
+
+    Task<TResult> GetByIdAsync<TResult>(
+        int id,
+        Expression<Func<TEntity, TResult>> projection,
+        CancellationToken cancellationToken);
+
+    Task<TResult?> GetByIdNullableAsync<TResult>(
+        int id,
+        Expression<Func<TEntity, TResult?>> projection,
+        CancellationToken cancellationToken)
+        where TResult : struct;
 
     Task<TEntity?> FirstOrDefaultTrackedAsync(Expression<Func<TEntity, bool>> predicate,
         CancellationToken cancellationToken);

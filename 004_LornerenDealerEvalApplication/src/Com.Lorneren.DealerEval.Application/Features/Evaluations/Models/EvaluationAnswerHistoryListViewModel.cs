@@ -53,6 +53,6 @@ public class EvaluationAnswerHistoryListViewModel : EvaluationAnswerHistoryList,
 		if (FieldName != "EvaluationStatusId")
 			return originalValue;
 
-        return originalValue.FromValueOrDefault<EvaluationStatuses>()?.Name;
+        return Domain.Extensions.SmartEnumExtensions.FromValueOrDefault<EvaluationStatuses>(originalValue)?.Name;
     }
 }

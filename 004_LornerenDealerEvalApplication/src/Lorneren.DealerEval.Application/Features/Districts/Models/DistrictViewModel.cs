@@ -1,5 +1,4 @@
 using Lorneren.DealerEval.Application.Common.Interfaces;
-using Lorneren.DealerEval.Application.Features.Companies.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 

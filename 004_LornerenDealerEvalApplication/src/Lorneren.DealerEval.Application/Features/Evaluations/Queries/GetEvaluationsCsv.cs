@@ -3,7 +3,6 @@ using Lorneren.DealerEval.Application.Common.Extensions;
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
-using Lorneren.DealerEval.Application.Services.BusinessLogic;
 using MediatR;
 using System;
 using System.Linq;

@@ -23,7 +23,7 @@ public class DBMMapping : Profile
             .ForMember(dest => dest.NotCompliant, opts => opts.MapFrom(src => src.NotCompliant))
             .ForMember(dest => dest.Override, opts => opts.MapFrom(src => src.Override))
             .ForMember(dest => dest.NoRecord, opts => opts.MapFrom(src => src.NoRecord))
-            .ForMember(dest => dest.BusinessUnits, opts => opts.MapFrom(src => src.BusinessUnitIds.Split(",", StringSplitOptions.None).Select(x => Ardalis.SmartEnum.SmartEnum<Enums.BusinessUnits>.FromValue(int.Parse(x)))));
+            .ForMember(dest => dest.BusinessUnits, opts => opts.MapFrom(src => src.BusinessUnitIds.Split(",", StringSplitOptions.None).Select(x => Ardalis.SmartEnum.SmartEnum<Domain.Data.Server.Enums.BusinessUnits>.FromValue(int.Parse(x)))));
 
         CreateMap<DBMListByBusinessUnit, DBMViewModel>()
             .ForMember(dest => dest.Zone, opts => opts.MapFrom(src => new ZoneViewModel()
@@ -36,7 +36,7 @@ public class DBMMapping : Profile
             .ForMember(dest => dest.NotCompliant, opts => opts.MapFrom(src => src.NotCompliant))
             .ForMember(dest => dest.Override, opts => opts.MapFrom(src => src.Override))
             .ForMember(dest => dest.NoRecord, opts => opts.MapFrom(src => src.NoRecord))
-            .ForMember(dest => dest.BusinessUnits, opts => opts.MapFrom(src => new List<Enums.BusinessUnits> { Ardalis.SmartEnum.SmartEnum<Enums.BusinessUnits>.FromValue(src.BusinessUnitId) }));
+            .ForMember(dest => dest.BusinessUnits, opts => opts.MapFrom(src => new List<Domain.Data.Server.Enums.BusinessUnits> { Ardalis.SmartEnum.SmartEnum<Domain.Data.Server.Enums.BusinessUnits>.FromValue(src.BusinessUnitId) }));
     }
 
 }

@@ -4,7 +4,7 @@ using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
 using MudBlazor;
 using Lorneren.DealerEval.Application.Features.DBMs.Models;
-using Lorneren.DealerEval.Application.Features.DBMs.Queries.SearchDBMs;
+using static Lorneren.DealerEval.Application.Features.DBMs.Queries.SearchDBMs;
 using Lorneren.DealerEval.Application.Features.Zones.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

@@ -5,7 +5,7 @@ using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Features.Notifications.Models;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
-using Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
+using static Lorneren.DealerEval.Application.Features.Notifications.Queries.GetNotificationViews;
 using Lorneren.DealerEval.Application.Features.Zones.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;

@@ -9,9 +9,9 @@ using Microsoft.EntityFrameworkCore;
 
 public static class DeleteQuestionnaire
 {
-    public record Command(Guid QuestionnaireId, int UserAccountId) : IRequest;
+    public record Command(Guid QuestionnaireId, int UserAccountId) : IRequest<Unit>;
 
-    internal class Handler(IRepository<Questionnaire> repo) : IRequestHandler<Command>
+    internal class Handler(IRepository<Questionnaire> repo) : IRequestHandler<Command, Unit>
     {
         public async Task<Unit> Handle(Command request, CancellationToken cancellationToken)
         {

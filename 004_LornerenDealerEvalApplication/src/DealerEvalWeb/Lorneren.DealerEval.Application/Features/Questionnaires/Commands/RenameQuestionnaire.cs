@@ -12,9 +12,9 @@ using System.Net;
 
 public static class RenameQuestionnaire
 {
-    public record Command(Guid QuestionnaireId, RenameQuestionnaireRequest Request, int UserAccountId) : IRequest;
+    public record Command(Guid QuestionnaireId, RenameQuestionnaireRequest Request, int UserAccountId) : IRequest<Unit>;
 
-    internal class Handler(IRepository<Questionnaire> repo, TimeProvider timeProvider) : IRequestHandler<Command>
+    internal class Handler(IRepository<Questionnaire> repo, TimeProvider timeProvider) : IRequestHandler<Command, Unit>
     {
         public async Task<Unit> Handle(Command request, CancellationToken cancellationToken)
         {

@@ -125,11 +125,11 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Evaluations
                             EvaluationTypeIds = _selectedEvaluationTypeIds.ToList(),
                             DealerLevels = _selectedLevels.Select(x => x.Value).ToList(),
                             SalesZoneIds = _selectedZoneFilters
-                                .Where(x => x.Type == ManagerType.Dsm)
+                                .Where(x => x.Type == ManagerType.Sales)
                                 .Select(z => z.Zone.Id)
                                 .ToList(),
                             DbmZoneIds = _selectedZoneFilters
-                                .Where(x => x.Type == ManagerType.Dbm)
+                                .Where(x => x.Type == ManagerType.DBM)
                                 .Select(z => z.Zone.Id)
                                 .ToList(),
                             SearchString = _searchString

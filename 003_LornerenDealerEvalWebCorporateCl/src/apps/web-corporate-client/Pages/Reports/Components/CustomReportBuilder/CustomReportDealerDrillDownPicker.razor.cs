@@ -2,7 +2,7 @@ using System.Collections;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Shared.Components;
@@ -44,7 +44,7 @@ public partial class CustomReportDealerDrillDownPicker
     public Task ZonesChanged(IEnumerable<ZoneByType> zones)
     {
         SalesZones = zones.Where(x => x.Type == ManagerType.Sales);
-        DbmZones = zones.Where(x => x.Type == ManagerType.Csm);
+        DbmZones = zones.Where(x => x.Type == ManagerType.DBM);
 
         return FilterDealersDebouncedAsync();
     }
@@ -52,7 +52,7 @@ public partial class CustomReportDealerDrillDownPicker
     public Task DistrictsChanged(IEnumerable<DistrictViewModel> districts)
     {
         SalesDistricts = districts.Where(x => x.Type == ManagerType.Sales);
-        DbmDistricts = districts.Where(x => x.Type == ManagerType.Csm);
+        DbmDistricts = districts.Where(x => x.Type == ManagerType.DBM);
 
         return FilterDealersDebouncedAsync();
     }

@@ -1,6 +1,6 @@
 using Lorneren.DealerEval.Application.Common.Models;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
-using Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
+using static Lorneren.DealerEval.Application.Features.Dealers.Queries.SearchDealers;
 using Lorneren.DealerEval.Web.Shared.Components.CustomReport;
 using Microsoft.AspNetCore.Components;
 

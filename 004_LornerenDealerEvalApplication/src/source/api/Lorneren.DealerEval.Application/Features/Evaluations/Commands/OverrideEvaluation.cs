@@ -31,7 +31,7 @@ public static class OverrideEvaluation
             var status = new EvaluationStatusHistory
             {
                 EvaluationId = command.EvaluationId,
-                EvaluationStatusId = command.OverrideRequest.RequestType == ChangeType.Override
+                EvaluationStatusId = command.OverrideRequest.RequestType == OverrideRequestType.Add
                     ? EvaluationStatuses.Override.Value
                     : await GetPreviousStatusIdAsync(command.EvaluationId, cancellationToken),
                 ChangeReason = command.OverrideRequest.Reason

@@ -1,0 +1,5 @@
+namespace Lorneren.DealerEval.Application.Features.UserAccounts.Models;
+
+public class UpsertUserAccountModel
+{
+}

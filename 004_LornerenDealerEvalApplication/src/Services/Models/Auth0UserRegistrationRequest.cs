@@ -1,0 +1,6 @@
+namespace Lorneren.DealerEval.Application.Services.Models
+{
+    public class Auth0UserRegistrationRequest
+    {
+    }
+}
