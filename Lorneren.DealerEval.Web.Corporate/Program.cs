@@ -9,6 +9,7 @@ using Lorneren.DealerEval.Web.Corporate.Identity;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Serilog;
 using Serilog.AspNetCore.Ingestion;
 
@@ -29,6 +30,7 @@ builder.Services.AddDbContext<DealerEvalServerContext>((services, options) =>
     connection.DataSource = Path.Combine(services.GetRequiredService<IHostEnvironment>().ContentRootPath, connection.DataSource);
     options.UseSqlite(connection.ToString())
         .UseQueryTrackingBehavior(QueryTrackingBehavior.NoTracking)
+        .ConfigureWarnings(warnings => warnings.Ignore(SqliteEventId.SchemaConfiguredWarning))
         .AddInterceptors(services.GetRequiredService<SqliteFunctionsInterceptor>());
 });
 

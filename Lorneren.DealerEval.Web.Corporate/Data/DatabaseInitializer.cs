@@ -1,5 +1,6 @@
 using Lorneren.DealerEval.Domain.Data.Server;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage;
 
 namespace Lorneren.DealerEval.Web.Corporate.Data;
 

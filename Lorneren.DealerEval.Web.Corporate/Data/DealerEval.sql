@@ -37,61 +37,65 @@ INSERT INTO UserAccountLoginType (UserAccountLoginTypeId, UserAccountLoginTypeNa
     (1, 'Corporate App'), (2, 'Dealer App');
 
 -- == Temporal history (the IsTemporal tables: Questionnaire, QuestionnaireQuestion, EvaluationAnswer) ==
--- history_X holds every column of X as the row was before an update or delete, then ValidFromUtc and ValidToUtc
--- (when that version started and ended), as SQL Server's system-versioned history tables do.
+-- As in SQL Server's system-versioned tables: the row's period columns ValidFromUtc/ValidToUtc come from the model
+-- (ValidFromUtc = when the current version started); history_X keeps every earlier version of a row, copied as it was
+-- before an update or delete, with ValidToUtc = when that version ended.
 
 CREATE TABLE history_Questionnaire AS SELECT * FROM Questionnaire WHERE 0;
-ALTER TABLE history_Questionnaire ADD COLUMN ValidFromUtc TEXT;
-ALTER TABLE history_Questionnaire ADD COLUMN ValidToUtc TEXT;
 
-CREATE TRIGGER Questionnaire_History_Update BEFORE UPDATE ON Questionnaire
+CREATE TRIGGER Questionnaire_History_Update BEFORE UPDATE ON Questionnaire WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
 BEGIN
-    INSERT INTO history_Questionnaire
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_Questionnaire h WHERE h.QuestionnaireId = OLD.QuestionnaireId), t.CreatedDateUtc), sysutcdatetime()
-    FROM Questionnaire t WHERE t.QuestionnaireId = OLD.QuestionnaireId;
+    INSERT INTO history_Questionnaire SELECT * FROM Questionnaire WHERE QuestionnaireId = OLD.QuestionnaireId;
+    UPDATE history_Questionnaire SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
+END;
+
+CREATE TRIGGER Questionnaire_Period_Update AFTER UPDATE ON Questionnaire WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
+BEGIN
+    UPDATE Questionnaire SET ValidFromUtc = sysutcdatetime() WHERE QuestionnaireId = NEW.QuestionnaireId;
 END;
 
 CREATE TRIGGER Questionnaire_History_Delete BEFORE DELETE ON Questionnaire
 BEGIN
-    INSERT INTO history_Questionnaire
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_Questionnaire h WHERE h.QuestionnaireId = OLD.QuestionnaireId), t.CreatedDateUtc), sysutcdatetime()
-    FROM Questionnaire t WHERE t.QuestionnaireId = OLD.QuestionnaireId;
+    INSERT INTO history_Questionnaire SELECT * FROM Questionnaire WHERE QuestionnaireId = OLD.QuestionnaireId;
+    UPDATE history_Questionnaire SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
 END;
 
 CREATE TABLE history_QuestionnaireQuestion AS SELECT * FROM QuestionnaireQuestion WHERE 0;
-ALTER TABLE history_QuestionnaireQuestion ADD COLUMN ValidFromUtc TEXT;
-ALTER TABLE history_QuestionnaireQuestion ADD COLUMN ValidToUtc TEXT;
 
-CREATE TRIGGER QuestionnaireQuestion_History_Update BEFORE UPDATE ON QuestionnaireQuestion
+CREATE TRIGGER QuestionnaireQuestion_History_Update BEFORE UPDATE ON QuestionnaireQuestion WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
 BEGIN
-    INSERT INTO history_QuestionnaireQuestion
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_QuestionnaireQuestion h WHERE h.QuestionnaireQuestionId = OLD.QuestionnaireQuestionId), t.CreatedDateUtc), sysutcdatetime()
-    FROM QuestionnaireQuestion t WHERE t.QuestionnaireQuestionId = OLD.QuestionnaireQuestionId;
+    INSERT INTO history_QuestionnaireQuestion SELECT * FROM QuestionnaireQuestion WHERE QuestionnaireQuestionId = OLD.QuestionnaireQuestionId;
+    UPDATE history_QuestionnaireQuestion SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
+END;
+
+CREATE TRIGGER QuestionnaireQuestion_Period_Update AFTER UPDATE ON QuestionnaireQuestion WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
+BEGIN
+    UPDATE QuestionnaireQuestion SET ValidFromUtc = sysutcdatetime() WHERE QuestionnaireQuestionId = NEW.QuestionnaireQuestionId;
 END;
 
 CREATE TRIGGER QuestionnaireQuestion_History_Delete BEFORE DELETE ON QuestionnaireQuestion
 BEGIN
-    INSERT INTO history_QuestionnaireQuestion
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_QuestionnaireQuestion h WHERE h.QuestionnaireQuestionId = OLD.QuestionnaireQuestionId), t.CreatedDateUtc), sysutcdatetime()
-    FROM QuestionnaireQuestion t WHERE t.QuestionnaireQuestionId = OLD.QuestionnaireQuestionId;
+    INSERT INTO history_QuestionnaireQuestion SELECT * FROM QuestionnaireQuestion WHERE QuestionnaireQuestionId = OLD.QuestionnaireQuestionId;
+    UPDATE history_QuestionnaireQuestion SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
 END;
 
 CREATE TABLE history_EvaluationAnswer AS SELECT * FROM EvaluationAnswer WHERE 0;
-ALTER TABLE history_EvaluationAnswer ADD COLUMN ValidFromUtc TEXT;
-ALTER TABLE history_EvaluationAnswer ADD COLUMN ValidToUtc TEXT;
 
-CREATE TRIGGER EvaluationAnswer_History_Update BEFORE UPDATE ON EvaluationAnswer
+CREATE TRIGGER EvaluationAnswer_History_Update BEFORE UPDATE ON EvaluationAnswer WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
 BEGIN
-    INSERT INTO history_EvaluationAnswer
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_EvaluationAnswer h WHERE h.EvaluationAnswerId = OLD.EvaluationAnswerId), t.CreatedDateUtc), sysutcdatetime()
-    FROM EvaluationAnswer t WHERE t.EvaluationAnswerId = OLD.EvaluationAnswerId;
+    INSERT INTO history_EvaluationAnswer SELECT * FROM EvaluationAnswer WHERE EvaluationAnswerId = OLD.EvaluationAnswerId;
+    UPDATE history_EvaluationAnswer SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
+END;
+
+CREATE TRIGGER EvaluationAnswer_Period_Update AFTER UPDATE ON EvaluationAnswer WHEN NEW.ValidFromUtc IS OLD.ValidFromUtc
+BEGIN
+    UPDATE EvaluationAnswer SET ValidFromUtc = sysutcdatetime() WHERE EvaluationAnswerId = NEW.EvaluationAnswerId;
 END;
 
 CREATE TRIGGER EvaluationAnswer_History_Delete BEFORE DELETE ON EvaluationAnswer
 BEGIN
-    INSERT INTO history_EvaluationAnswer
-    SELECT t.*, COALESCE((SELECT MAX(h.ValidToUtc) FROM history_EvaluationAnswer h WHERE h.EvaluationAnswerId = OLD.EvaluationAnswerId), t.CreatedDateUtc), sysutcdatetime()
-    FROM EvaluationAnswer t WHERE t.EvaluationAnswerId = OLD.EvaluationAnswerId;
+    INSERT INTO history_EvaluationAnswer SELECT * FROM EvaluationAnswer WHERE EvaluationAnswerId = OLD.EvaluationAnswerId;
+    UPDATE history_EvaluationAnswer SET ValidToUtc = sysutcdatetime() WHERE rowid = last_insert_rowid();
 END;
 
 -- == Sign-in and identity ==
@@ -113,14 +117,14 @@ GROUP BY ua.UserAccountId;
 CREATE VIEW UserAccountList AS
 SELECT ua.UserAccountId, ua.Auth0Id, ua.FirstName, ua.LastName, ua.EmailAddress,
        ua.ZoneId, z.ZoneName, ua.DistrictId, d.DistrictName, ua.IsActive, ua.IsVerified,
-       (SELECT group_concat(bu.BusinessUnitId, ',' ORDER BY bu.BusinessUnitId) FROM UserAccountBusinessUnit uabu
-            JOIN BusinessUnit bu ON bu.BusinessUnitId = uabu.BusinessUnitId WHERE uabu.UserAccountId = ua.UserAccountId) AS BusinessUnitIds,
-       (SELECT group_concat(bu.BusinessUnitName, ',' ORDER BY bu.BusinessUnitId) FROM UserAccountBusinessUnit uabu
-            JOIN BusinessUnit bu ON bu.BusinessUnitId = uabu.BusinessUnitId WHERE uabu.UserAccountId = ua.UserAccountId) AS BusinessUnits,
-       (SELECT group_concat(r.RoleId, ',' ORDER BY r.RoleId) FROM UserAccountRole uar
-            JOIN Role r ON r.RoleId = uar.RoleId WHERE uar.UserAccountId = ua.UserAccountId) AS RoleIds,
-       (SELECT group_concat(r.RoleName, ',' ORDER BY r.RoleId) FROM UserAccountRole uar
-            JOIN Role r ON r.RoleId = uar.RoleId WHERE uar.UserAccountId = ua.UserAccountId) AS Roles
+       (SELECT group_concat(BusinessUnitId, ',') FROM (SELECT bu.BusinessUnitId FROM UserAccountBusinessUnit uabu
+            JOIN BusinessUnit bu ON bu.BusinessUnitId = uabu.BusinessUnitId WHERE uabu.UserAccountId = ua.UserAccountId ORDER BY bu.BusinessUnitId)) AS BusinessUnitIds,
+       (SELECT group_concat(BusinessUnitName, ',') FROM (SELECT bu.BusinessUnitName FROM UserAccountBusinessUnit uabu
+            JOIN BusinessUnit bu ON bu.BusinessUnitId = uabu.BusinessUnitId WHERE uabu.UserAccountId = ua.UserAccountId ORDER BY bu.BusinessUnitId)) AS BusinessUnits,
+       (SELECT group_concat(RoleId, ',') FROM (SELECT r.RoleId FROM UserAccountRole uar
+            JOIN Role r ON r.RoleId = uar.RoleId WHERE uar.UserAccountId = ua.UserAccountId ORDER BY r.RoleId)) AS RoleIds,
+       (SELECT group_concat(RoleName, ',') FROM (SELECT r.RoleName FROM UserAccountRole uar
+            JOIN Role r ON r.RoleId = uar.RoleId WHERE uar.UserAccountId = ua.UserAccountId ORDER BY r.RoleId)) AS Roles
 FROM UserAccount ua
 LEFT JOIN Zone z ON z.ZoneId = ua.ZoneId
 LEFT JOIN District d ON d.DistrictId = ua.DistrictId;

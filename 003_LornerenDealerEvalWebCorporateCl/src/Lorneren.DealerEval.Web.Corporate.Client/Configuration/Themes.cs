@@ -27,7 +27,7 @@ public static class Themes
 
     public static readonly global::MudBlazor.MudTheme DefaultTheme = new()
     {
-        Palette = new global::MudBlazor.Palette
+        PaletteLight = new global::MudBlazor.PaletteLight
         {
             Primary = LornerenRed,
             Secondary = LornerenBlack,
@@ -43,11 +43,11 @@ public static class Themes
 
     public static readonly global::MudBlazor.MudTheme DarkTheme = new()
     {
-        Palette = new global::MudBlazor.Palette
+        PaletteLight = new global::MudBlazor.PaletteLight
         {
             Black = "#27272f",
             Background = "#32333d",
-            BackgroundGrey = "#27272f",
+            BackgroundGray = "#27272f",
             Surface = "#373740",
             DrawerBackground = "#2d2d38",
             DrawerText = "rgba(255,255,255, 0.50)",

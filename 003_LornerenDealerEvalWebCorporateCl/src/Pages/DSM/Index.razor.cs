@@ -66,7 +66,7 @@ public partial class Index {
         _jsModule = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./js/saveAsFile.js");
     }
 
-    private async Task<TableData<DSMViewModel>> ServerReloadAsync(TableState state) {
+    private async Task<TableData<DSMViewModel>> ServerReloadAsync(TableState state, CancellationToken cancellationToken) {
         var sortBy = state.SortLabel ?? DSMViewModel.NameSort.Label;
         var sortDirection = state.SortDirection == SortDirection.None ? SortDirection.Ascending : state.SortDirection;
 
@@ -80,7 +80,7 @@ public partial class Index {
             DistrictIds = _selectedDistricts.Select(x => x.Id)
         };
 
-        var queryResult = await DSMService.SearchDSMsAsync(query);
+        var queryResult = await DSMService.SearchDSMsAsync(query, cancellationToken);
 
         return new TableData<DSMViewModel> {
             TotalItems = queryResult.TotalRecords,
@@ -103,7 +103,7 @@ public partial class Index {
         _tableRef?.ReloadServerData();
     }
 
-    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString) {
+    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString, CancellationToken cancellationToken) {
         if (string.IsNullOrEmpty(searchString)) {
             return new List<DealerViewModel>();
         }
@@ -125,7 +125,7 @@ public partial class Index {
     }
 
     private async Task ExportToCsvAsync() {
-        var data = await DSMService.GetDSMCsvExportAsync();
+        var data = await DSMService.GetDSMCsvExportAsync(CancellationToken.None);
         var filename = $"DSMExport_{TimeProvider.GetUtcNow():MM-dd-yyyy}.csv";
         await FileUtil.SaveAs(_jsModule, filename, data);
     }

@@ -63,7 +63,7 @@ public partial class Index
         _jsModule = module;
     }
 
-    private async Task<TableData<DealerViewModel>> ServerReload(TableState state)
+    private async Task<TableData<DealerViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         var response = await DealerService.SearchAsync(new Query()
         {
@@ -98,7 +98,7 @@ public partial class Index
 
     private async Task ExportToCsvAsync()
     {
-        var memoryStream = await DealerService.GetCsvExportAsync();
+        var memoryStream = await DealerService.GetCsvExportAsync(CancellationToken.None);
         var fileName = $"DealersExport_{TimeProvider.GetUtcNow():MM-dd-yyyy}.csv";
         await FileUtil.SaveAs(_jsModule, fileName, memoryStream);
     }

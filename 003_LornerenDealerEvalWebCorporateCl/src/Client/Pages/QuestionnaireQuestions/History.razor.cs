@@ -120,7 +120,7 @@ public class History : ComponentBase
     /// <param name="state">The <see cref="TableState"/> object containing the details about which page is being
     /// requested and what kind of sorting should be applied to the data.</param>
     /// <returns>Returns a Task of TableData of type QuestionnaireQuestionHistoryList containing the retrieved results from the query.</returns>
-    private async Task<TableData<QuestionnaireQuestionHistoryList>> ServerReload(TableState state)
+    private async Task<TableData<QuestionnaireQuestionHistoryList>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         _selectedDateRange ??= new DateRange(DateUtilities.GetFirstSecondOfCurrentYear(), DateUtilities.GetLastSecondOfCurrentYear());
 
@@ -291,7 +291,7 @@ public class History : ComponentBase
         builder.OpenRegion(sequence);
         builder.OpenComponent<MudTable<QuestionnaireQuestionHistoryList>>(0);
         builder.AddAttribute(1, "Dense", false);
-        builder.AddAttribute(2, "ServerData", new Func<TableState, Task<TableData<QuestionnaireQuestionHistoryList>>>(ServerReload));
+        builder.AddAttribute(2, "ServerData", new Func<TableState, CancellationToken, Task<TableData<QuestionnaireQuestionHistoryList>>>(ServerReload));
         builder.AddAttribute(3, "SortLabel", "Sort By");
         builder.AddAttribute(4, "Hover", true);
         builder.AddAttribute(5, "Elevation", 0);

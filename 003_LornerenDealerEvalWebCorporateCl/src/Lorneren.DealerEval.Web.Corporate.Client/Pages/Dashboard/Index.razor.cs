@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using Lorneren.DealerEval.Application.Common.Extensions;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared;
+using Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
 using Lorneren.DealerEval.Web.Corporate.Client.State;
 using Lorneren.DealerEval.Web.Shared.Components;
 using Microsoft.AspNetCore.Authorization;

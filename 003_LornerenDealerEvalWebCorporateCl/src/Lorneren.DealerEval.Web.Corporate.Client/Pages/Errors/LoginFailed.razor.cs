@@ -109,8 +109,8 @@ public class LoginFailed : ComponentBase
                     actions.AddComponentParameter(49, nameof(MudButton.Variant), Variant.Filled);
                     actions.AddComponentParameter(50, nameof(MudButton.Color), Color.Primary);
                     actions.AddComponentParameter(51, nameof(MudButton.Class), "width-250");
-                    actions.AddComponentParameter(52, nameof(MudButton.Link), "/api/authorization/account/logout");
-                    actions.AddComponentParameter(53, nameof(MudButton.DisableElevation), true);
+                    actions.AddComponentParameter(52, nameof(MudButton.Href), "/api/authorization/account/logout");
+                    actions.AddComponentParameter(53, nameof(MudButton.DropShadow), false);
                     actions.AddComponentParameter(54, nameof(MudButton.Size), Size.Large);
                     actions.AddAttribute(55, nameof(MudButton.ChildContent), (RenderFragment)(label =>
                     {

@@ -100,7 +100,7 @@ public class History : ComponentBase
 
     #region Functions
 
-    private async Task<TableData<QuestionnaireHistoryList>> ServerReload(TableState state)
+    private async Task<TableData<QuestionnaireHistoryList>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         var result = await QuestionnaireService.SearchHistoryAsync(_questionnaireId, new Query(_questionnaireId)
         {
@@ -248,7 +248,7 @@ public class History : ComponentBase
 
         builder.OpenComponent<MudTable<QuestionnaireHistoryList>>(3);
         builder.AddAttribute(4, "Outlined", false);
-        builder.AddAttribute(5, "ServerData", new Func<TableState, Task<TableData<QuestionnaireHistoryList>>>(ServerReload));
+        builder.AddAttribute(5, "ServerData", new Func<TableState, CancellationToken, Task<TableData<QuestionnaireHistoryList>>>(ServerReload));
         builder.AddAttribute(6, "SortLabel", "Sort By");
         builder.AddAttribute(7, "Hover", true);
         builder.AddAttribute(8, "Elevation", 0);

@@ -2,12 +2,10 @@ using System.Text.RegularExpressions;
 using Ardalis.SmartEnum;
 using AutoMapper;
 using Fluxor;
-using Lorneren.DealerEval.Application.Common.Enums;
 using Lorneren.DealerEval.Application.Common.Models;
 using static Lorneren.DealerEval.Application.Features.Questionnaires.Queries.SearchQuestionnaires;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
-using Lorneren.DealerEval.Domain.Identity;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Corporate.Client.State;
 using Lorneren.DealerEval.Web.Shared.Components;
@@ -27,7 +25,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Questionnaires;
 [Authorize]
 [Route("/questionnaires")]
 [Layout(typeof(Shared.MainLayout))]
-public partial class Index
+public partial class Index : ComponentBase
 {
     [Inject] private IQuestionnaireService QuestionnaireService { get; set; }
     [Inject] private IQuestionnaireQuestionService QuestionService { get; set; }

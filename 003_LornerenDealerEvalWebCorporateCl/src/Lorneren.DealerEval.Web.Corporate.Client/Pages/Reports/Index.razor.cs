@@ -13,7 +13,6 @@ using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Models;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Corporate.Client.State;
-using Lorneren.DealerEval.Web.Shared.Securities;
 using Lorneren.DealerEval.Web.Shared.Services.Interfaces;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -139,7 +138,7 @@ public class Index : ComponentBase
                         MaximumEvaluationDateTimeUtc = reportMonth.AddMonths(1).AddMilliseconds(-1),
                         BusinessUnitId = _businessUnit.Value,
                     }
-                });
+                }, CancellationToken.None);
             var stream = new MemoryStream(csvBuffer);
 
             await using (stream)

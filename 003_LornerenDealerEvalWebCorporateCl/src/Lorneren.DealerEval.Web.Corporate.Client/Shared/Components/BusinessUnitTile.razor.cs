@@ -7,7 +7,6 @@ using Microsoft.JSInterop;
 using Fluxor;
 using MudBlazor;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
-using Lorneren.DealerEval.Application.Features.BusinessUnits.Models;
 using Lorneren.DealerEval.Web.Corporate.Client.State;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;

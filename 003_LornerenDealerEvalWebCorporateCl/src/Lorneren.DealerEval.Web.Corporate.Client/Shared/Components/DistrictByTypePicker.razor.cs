@@ -9,7 +9,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using System.Net.Http.Json;
 using System.Text.Json;
-using static Lorneren.DealerEval.Web.Corporate.Client.State.AppState.HeaderFilters;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
 

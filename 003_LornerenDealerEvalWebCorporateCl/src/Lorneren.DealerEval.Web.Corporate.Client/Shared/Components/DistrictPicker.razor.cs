@@ -1,5 +1,4 @@
 using Fluxor;
-using Lorneren.DealerEval.Application.Features.BusinessUnits.Models;
 using Lorneren.DealerEval.Application.Features.Districts.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Microsoft.AspNetCore.Components;
@@ -10,7 +9,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using System.Net.Http.Json;
 using System.Text.Json;
-using static Lorneren.DealerEval.Web.Corporate.Client.State.AppState.HeaderFilters;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
 

@@ -7,8 +7,7 @@ using Microsoft.JSInterop;
 using Fluxor;
 using MudBlazor;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
-using Lorneren.DealerEval.Web.Corporate.Client.State.AppState;
-using static Lorneren.DealerEval.Web.Corporate.Client.State.AppState.HeaderFilters;
+using static Lorneren.DealerEval.Web.Corporate.Client.State.AppState;
 using Lorneren.DealerEval.Web.Shared.Components;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;

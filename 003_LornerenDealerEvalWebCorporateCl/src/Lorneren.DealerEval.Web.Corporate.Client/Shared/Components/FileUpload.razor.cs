@@ -73,8 +73,7 @@ public class FileUpload : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        RenderFragment<FileUploadButtonTemplateContext<IBrowserFile>> buttonTemplate =
-            context => templateBuilder => RenderButtonTemplate(templateBuilder, context);
+        RenderFragment activatorContent = templateBuilder => RenderButtonTemplate(templateBuilder);
 
         builder.OpenComponent<MudFileUpload<IBrowserFile>>(0);
         builder.AddComponentParameter(1, "Class", "file-upload");
@@ -86,7 +85,7 @@ public class FileUpload : ComponentBase
         builder.AddComponentParameter(7, "ondragenter", EventCallback.Factory.Create<DragEventArgs>(this, SetDragClass));
         builder.AddComponentParameter(8, "ondragleave", EventCallback.Factory.Create<DragEventArgs>(this, ClearDragClass));
         builder.AddComponentParameter(9, "ondragend", EventCallback.Factory.Create<DragEventArgs>(this, ClearDragClass));
-        builder.AddAttribute(10, "ButtonTemplate", buttonTemplate);
+        builder.AddAttribute(10, "ActivatorContent", activatorContent);
         builder.AddComponentReferenceCapture(47, value => _fileUpload = (MudFileUpload<IBrowserFile>)value);
         builder.CloseComponent();
 
@@ -119,7 +118,7 @@ public class FileUpload : ComponentBase
         builder.CloseElement();
     }
 
-    private void RenderButtonTemplate(RenderTreeBuilder builder, FileUploadButtonTemplateContext<IBrowserFile> context)
+    private void RenderButtonTemplate(RenderTreeBuilder builder)
     {
         builder.OpenElement(11, "div");
         builder.AddAttribute(12, "class", _dragClass);
@@ -153,7 +152,6 @@ public class FileUpload : ComponentBase
                     itemBuilder.AddComponentParameter(31, "HtmlTag", "label");
                     itemBuilder.AddComponentParameter(32, "Variant", Variant.Outlined);
                     itemBuilder.AddComponentParameter(33, "Style", "");
-                    itemBuilder.AddComponentParameter(34, "for", context.Id);
                     itemBuilder.AddAttribute(35, "ChildContent", (RenderFragment)(textBuilder =>
                         textBuilder.AddMarkupContent(36, "\r\n                                Choose a file or drag it here.\r\n                            ")));
                     itemBuilder.CloseComponent();
@@ -165,14 +163,14 @@ public class FileUpload : ComponentBase
         }
         else
         {
-            builder.OpenComponent<MudList>(37);
+            builder.OpenComponent<MudList<string>>(37);
             builder.AddComponentParameter(38, "Style", "padding:2em;width:100%;");
             builder.AddComponentParameter(39, "Dense", true);
             builder.AddAttribute(40, "ChildContent", (RenderFragment)(listBuilder =>
             {
                 foreach (var file in _fileNames)
                 {
-                    listBuilder.OpenComponent<MudListItem>(41);
+                    listBuilder.OpenComponent<MudListItem<string>>(41);
                     listBuilder.AddComponentParameter(42, "Class", "text-center");
                     listBuilder.AddAttribute(43, "ChildContent", (RenderFragment)(itemBuilder =>
                     {

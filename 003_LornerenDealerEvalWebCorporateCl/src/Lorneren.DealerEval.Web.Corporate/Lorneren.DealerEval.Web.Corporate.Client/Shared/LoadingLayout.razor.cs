@@ -1,7 +1,5 @@
 using Fluxor;
 using Lorneren.DealerEval.Web.Corporate.Client.Configuration;
-using Lorneren.DealerEval.Web.Corporate.Client.Services.Application;
-using Lorneren.DealerEval.Web.Corporate.Client.Store.ApplicationSettingsUseCase;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;

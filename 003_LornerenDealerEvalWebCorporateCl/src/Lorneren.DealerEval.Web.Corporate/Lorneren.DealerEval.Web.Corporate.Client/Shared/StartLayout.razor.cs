@@ -1,9 +1,6 @@
 using Fluxor;
 using Lorneren.DealerEval.Web.Corporate.Client.Configuration;
-using Lorneren.DealerEval.Web.Corporate.Client.Services.Application;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
-using Lorneren.DealerEval.Web.Corporate.Client.Store.ApplicationSettingsUseCase;
-using Lorneren.DealerEval.Web.Corporate.Client.Store.StatusUseCase;
 using Lorneren.DealerEval.Web.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

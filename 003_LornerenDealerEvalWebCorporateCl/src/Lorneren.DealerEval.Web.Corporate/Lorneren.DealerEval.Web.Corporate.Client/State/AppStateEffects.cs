@@ -19,8 +19,8 @@ public class AppStateEffects
     [EffectMethod(typeof(AppStateActions.InitializeRemoteData))]
     public async Task LoadRoleZoneDistrictDataAsync(IDispatcher dispatcher)
     {
-        var allZones = await _zonesService.GetAllZonesAsync();
-        var districts = await _districtsService.SearchDistrictsAsync(new Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts.Query());
+        var allZones = await _zonesService.GetAllZonesAsync(CancellationToken.None);
+        var districts = await _districtsService.SearchDistrictsAsync(new Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts.Query(), CancellationToken.None);
 
         dispatcher.Dispatch(new AppStateActions.SetData(allZones, districts));
         dispatcher.Dispatch(new AppStateActions.SetDataInitialized());

@@ -97,7 +97,7 @@ public class Notification : ComponentBase
             return;
         }
 
-        var result = await NotificationService.CreateNotificationAsync(command);
+        var result = await NotificationService.CreateNotificationAsync(command, CancellationToken.None);
 
         if (result?.Succeeded == true)
         {
@@ -128,7 +128,7 @@ public class Notification : ComponentBase
             return;
         }
 
-        var result = await NotificationService.UpdateNotificationAsync(command);
+        var result = await NotificationService.UpdateNotificationAsync(command, CancellationToken.None);
 
         if (result?.Succeeded == true)
         {

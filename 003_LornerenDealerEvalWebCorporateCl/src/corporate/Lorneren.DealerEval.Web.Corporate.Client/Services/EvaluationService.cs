@@ -5,6 +5,7 @@ using GetEvaluationsCsv = Lorneren.DealerEval.Application.Features.Evaluations.Q
 using SearchEvaluationHistory = Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluationHistory;
 using static Lorneren.DealerEval.Application.Features.Evaluations.Queries.SearchEvaluations;
 using Lorneren.DealerEval.Web.Shared.Services.Interfaces;
+using Lorneren.DealerEval.Domain.Data.Dealer.Entities;
 using System.Net.Http.Json;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Services;
@@ -110,6 +111,27 @@ public class EvaluationService(HttpClient httpClient) : IEvaluationService
         var response = await _httpClient.PostAsJsonAsync(
             ApiRoutes.Evaluations.Override(evaluationId),
             request,
+            cancellationToken);
+
+        return await response.Content.ReadFromJsonAsync<ApiResult>(cancellationToken);
+    }
+
+    public async Task<ApiResult<IList<EvaluationForSyncResponse>>> GetEvaluationsAsync(EvaluationSyncRequest request)
+    {
+        var response = await _httpClient.PostAsJsonAsync("api/evaluations/sync/down", request);
+
+        response.EnsureSuccessStatusCode();
+
+        return await response.Content.ReadFromJsonAsync<ApiResult<IList<EvaluationForSyncResponse>>>();
+    }
+
+    public async Task<ApiResult> UploadEvaluationsAsync(
+        IList<Evaluation> evaluations,
+        CancellationToken cancellationToken)
+    {
+        var response = await _httpClient.PostAsJsonAsync(
+            "api/evaluations/sync/up",
+            evaluations,
             cancellationToken);
 
         return await response.Content.ReadFromJsonAsync<ApiResult>(cancellationToken);

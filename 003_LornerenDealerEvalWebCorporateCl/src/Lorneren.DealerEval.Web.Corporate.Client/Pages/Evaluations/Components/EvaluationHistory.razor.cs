@@ -2,22 +2,18 @@
 using System.ComponentModel.DataAnnotations;
 using Lorneren.DealerEval.Application.Common.Extensions;
 using Lorneren.DealerEval.Application.Common.Utilities;
-using Lorneren.DealerEval.Application.Features.Countries.Models;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
 using Lorneren.DealerEval.Application.Features.Evaluations.Models;
 using Lorneren.DealerEval.Application.Features.Evaluations.Queries;
-using Lorneren.DealerEval.Application.Security;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
 using Lorneren.DealerEval.Web.Shared.Components.DateRangeFilter;
 using Lorneren.DealerEval.Web.Shared.Configuration;
 using Lorneren.DealerEval.Web.Shared.Services.Interfaces;
-using Lorneren.DealerEval.Web.Shared.State.EvaluationHistory;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
-using IAuthorizationService = Lorneren.DealerEval.Web.Shared.Services.Interfaces.IAuthorizationService;
 
 namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Evaluations.Components;
 
@@ -79,7 +75,7 @@ public partial class EvaluationHistory
         if (!Guid.TryParse(EvaluationIdParam, out _evaluationId)) return;
         if (Guid.TryParse(EvaluationAnswerIdParam, out var evaluationAnswerId)) _evaluationAnswerId = evaluationAnswerId;
         
-        var apiResult = await EvaluationService.GetOverviewAsync(_evaluationId);
+        var apiResult = await EvaluationService.GetOverviewAsync(_evaluationId, CancellationToken.None);
         if (apiResult.Succeeded)
         {
             _evaluationOverview = apiResult.Data;
@@ -99,7 +95,7 @@ public partial class EvaluationHistory
     private string _searchString = "";
     private DateRange _selectedDateRange = null!;
     
-    private async Task<TableData<EvaluationAnswerHistoryListViewModel>> ServerReload(TableState state)
+    private async Task<TableData<EvaluationAnswerHistoryListViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         var apiResult = await EvaluationService.SearchHistoryAsync(
             new SearchEvaluationHistory.Query(
@@ -115,7 +111,7 @@ public partial class EvaluationHistory
                 MinimumChangedDateUtc = _selectedDateRange?.Start,
                 MaximumChangedDateUtc = _selectedDateRange?.End,
                 SearchText = _searchString,
-            });
+            }, cancellationToken);
         
         if (!apiResult.Succeeded)
         {

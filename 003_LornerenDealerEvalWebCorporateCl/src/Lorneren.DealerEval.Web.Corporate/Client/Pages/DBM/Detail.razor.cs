@@ -81,7 +81,7 @@ public class Detail : ComponentBase
         {
             DbmId = DbmIdParam
         };
-        var dbms = await DBMService.SearchDBMsAsync(query);
+        var dbms = await DBMService.SearchDBMsAsync(query, CancellationToken.None);
 
         _dbm = dbms.Items.SingleOrDefault();
 
@@ -106,7 +106,7 @@ public class Detail : ComponentBase
             BusinessUnitIds = _dbm.BusinessUnits.Select(x => x.Value).ToList()
         };
 
-        var file = await DBMService.GetDBMDealerCsvExportAsync(query);
+        var file = await DBMService.GetDBMDealerCsvExportAsync(query, CancellationToken.None);
 
         var fullName = string.Join("_", new string[] { _dbm.FirstName, _dbm.LastName }.Where(x => !string.IsNullOrEmpty(x)));
         var timestamp = TimeProvider.GetUtcNow().ToLocalTime();
@@ -117,7 +117,7 @@ public class Detail : ComponentBase
         _csvDownloading = false;
     }
 
-    private async Task<TableData<DealerViewModel>> ServerReload(TableState state)
+    private async Task<TableData<DealerViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         if (_dbm is null || _dbm.Zone == null)
         {
@@ -156,7 +156,7 @@ public class Detail : ComponentBase
         };
     }
 
-    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString)
+    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString, CancellationToken cancellationToken)
     {
         if (string.IsNullOrEmpty(searchString))
         {
@@ -387,7 +387,7 @@ public class Detail : ComponentBase
                     item.AddAttribute(16, "HelperTextOnFocus", true);
                     item.AddAttribute(17, "Adornment", Adornment.End);
                     item.AddAttribute(18, "Immediate", true);
-                    item.AddAttribute(19, "SearchFunc", new Func<string, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
+                    item.AddAttribute(19, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
                     item.AddAttribute(20, "ValueChanged", EventCallback.Factory.Create<DealerViewModel>(this, OnDealerSelect));
                     item.AddAttribute(21, "ShowProgressIndicator", true);
                     item.AddAttribute(22, "ProgressIndicatorColor", Color.Secondary);
@@ -467,7 +467,7 @@ public class Detail : ComponentBase
         {
             paper.OpenComponent<MudTable<DealerViewModel>>(106);
             paper.AddAttribute(107, "Outlined", false);
-            paper.AddAttribute(108, "ServerData", new Func<TableState, Task<TableData<DealerViewModel>>>(ServerReload));
+            paper.AddAttribute(108, "ServerData", new Func<TableState, CancellationToken, Task<TableData<DealerViewModel>>>(ServerReload));
             paper.AddAttribute(109, "SortLabel", "Sort By");
             paper.AddAttribute(110, "Dense", true);
             paper.AddAttribute(111, "Elevation", 0);

@@ -72,7 +72,7 @@ public class Detail : ComponentBase
 
     private async Task LoadDSMAsync()
     {
-        var result = await DSMService.SearchDSMsAsync(new Application.Features.DSMs.Queries.SearchDSMs.Query { DsmId = DsmIdParam });
+        var result = await DSMService.SearchDSMsAsync(new Application.Features.DSMs.Queries.SearchDSMs.Query { DsmId = DsmIdParam }, CancellationToken.None);
         _dsm = result.Items.SingleOrDefault();
 
         if (_dsm == null)
@@ -90,7 +90,7 @@ public class Detail : ComponentBase
             ZoneId = _dsm.Zone?.Id,
             DistrictId = _dsm.District?.Id,
             BusinessUnitIds = _dsm.BusinessUnits.Select(x => (int)x).ToList()
-        });
+        }, CancellationToken.None);
 
         var dsmName = string.Join("_", new[] { _dsm.FirstName, _dsm.LastName }.Where(x => !string.IsNullOrEmpty(x)));
         var fileName = $"DSMReport_{dsmName}_{TimeProvider.GetUtcNow().ToLocalTime():MM-dd-yyyy-HHmm}.csv";
@@ -100,7 +100,7 @@ public class Detail : ComponentBase
         _csvDownloading = false;
     }
 
-    private async Task<TableData<DealerViewModel>> ServerReload(TableState state)
+    private async Task<TableData<DealerViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         if (_dsm == null)
         {
@@ -159,7 +159,7 @@ public class Detail : ComponentBase
         return new() { _dsm.District.Id };
     }
 
-    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString)
+    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString, CancellationToken cancellationToken)
     {
         if (string.IsNullOrEmpty(searchString))
         {
@@ -414,7 +414,7 @@ public class Detail : ComponentBase
             item.AddComponentParameter(113, "HelperTextOnFocus", true);
             item.AddComponentParameter(114, "Adornment", Adornment.End);
             item.AddComponentParameter(115, "Immediate", true);
-            item.AddComponentParameter(116, "SearchFunc", new Func<string, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
+            item.AddComponentParameter(116, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
             item.AddComponentParameter(117, "ValueChanged", EventCallback.Factory.Create<DealerViewModel>(this, OnDealerSelect));
             item.AddComponentParameter(118, "ShowProgressIndicator", true);
             item.AddComponentParameter(119, "ProgressIndicatorColor", Color.Secondary);
@@ -493,7 +493,7 @@ public class Detail : ComponentBase
     {
         builder.OpenComponent<MudTable<DealerViewModel>>(170);
         builder.AddComponentParameter(171, "MultiSelection", false);
-        builder.AddComponentParameter(172, "ServerData", new Func<TableState, Task<TableData<DealerViewModel>>>(ServerReload));
+        builder.AddComponentParameter(172, "ServerData", new Func<TableState, CancellationToken, Task<TableData<DealerViewModel>>>(ServerReload));
         builder.AddComponentParameter(173, "SortLabel", "Sort By");
         builder.AddComponentParameter(174, "Hover", true);
         builder.AddComponentParameter(175, "Elevation", 0);

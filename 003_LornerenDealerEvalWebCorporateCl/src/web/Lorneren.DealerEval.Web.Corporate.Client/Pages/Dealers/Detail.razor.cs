@@ -58,7 +58,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
 
         private async Task LoadDealerAsync()
         {
-            var dealer = await DealerService.GetAsync(DealerIdParam);
+            var dealer = await DealerService.GetAsync(DealerIdParam, CancellationToken.None);
             _dealer = dealer;
             if (_dealer is null)
             {
@@ -66,7 +66,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
             }
         }
 
-        private async Task<TableData<EvaluationViewModel>> ServerReload(TableState state)
+        private async Task<TableData<EvaluationViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
         {
             var sortLabel = state.SortLabel ?? EvaluationViewModel.EvalDateSort.Label;
             var sortDirection = state.SortDirection == SortDirection.None ? SortDirection.Descending : state.SortDirection;
@@ -83,7 +83,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
                     EvaluationTypeIds = _selectedTypes.Select(x => x.Value).ToList(),
                     DealerIds = [DealerIdParam]
                 }
-            });
+            }, cancellationToken);
 
             return new TableData<EvaluationViewModel>
             {
@@ -178,7 +178,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
             _addingOverride = true;
             StateHasChanged();
 
-            await EvaluationService.AddOverrideRequestAsync(evaluationId.Value, data);
+            await EvaluationService.AddOverrideRequestAsync(evaluationId.Value, data, CancellationToken.None);
             await Task.WhenAll(LoadDealerAsync(), RefreshData());
             _addingOverride = false;
 
@@ -203,7 +203,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
                     PhotoSmallFileName = arg.PhotoSmall.FileName,
                     PhotoSmallSize = arg.PhotoSmall.Size
                 }
-            ]);
+            ], CancellationToken.None);
 
             if (!result.Succeeded)
             {

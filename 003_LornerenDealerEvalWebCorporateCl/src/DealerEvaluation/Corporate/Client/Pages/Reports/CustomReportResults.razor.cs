@@ -96,7 +96,7 @@ public partial class CustomReportResults
             PageStart = state.Page,
             PageSize = state.PageSize,
             Filters = GetFilters()
-        });
+        }, CancellationToken.None);
 
         return new()
         {
@@ -114,7 +114,7 @@ public partial class CustomReportResults
             OrderBy = $"{Application.Features.Evaluations.Models.EvaluationViewModel.EvalDateSort.Label} {SortDirection.Descending}",
             Filters = GetFilters(),
             IncludeQuestionsAndAnswers = _filters.IncludeQuestionsAndAnswers
-        });
+        }, CancellationToken.None);
 
         var fileName = $"CustomReport_{TimeProvider.GetUtcNow().ToLocalTime():MM-dd-yyyy-HHmm}.csv";
 

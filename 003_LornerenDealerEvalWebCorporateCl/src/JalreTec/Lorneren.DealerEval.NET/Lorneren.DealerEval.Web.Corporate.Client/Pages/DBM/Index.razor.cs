@@ -69,7 +69,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
             _jsModule = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./js/saveAsFile.js");
         }
 
-        private async Task<TableData<DBMViewModel>> ServerReloadAsync(TableState state)
+        private async Task<TableData<DBMViewModel>> ServerReloadAsync(TableState state, CancellationToken cancellationToken)
         {
             var orderBy = state.SortLabel ?? DBMViewModel.NameSort.Label;
             var sortDirection = state.SortDirection == SortDirection.None ? SortDirection.Ascending : state.SortDirection;
@@ -82,7 +82,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
                 DealerId = _dealerId,
                 ZoneIds = _selectedZones.Select(x => x.Id)
             };
-            var result = await DBMService.SearchDBMsAsync(query);
+            var result = await DBMService.SearchDBMsAsync(query, cancellationToken);
 
             var tableData = new TableData<DBMViewModel>
             {
@@ -104,7 +104,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
             _tableRef?.ReloadServerData();
         }
 
-        private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString)
+        private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString, CancellationToken cancellationToken)
         {
             if (string.IsNullOrEmpty(searchString))
             {
@@ -129,7 +129,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
 
         private async Task ExportToCsvAsync()
         {
-            var fileData = await DBMService.GetDBMCsvExportAsync();
+            var fileData = await DBMService.GetDBMCsvExportAsync(CancellationToken.None);
             var fileDate = TimeProvider.GetUtcNow().ToString("MM-dd-yyyy");
             var fileName = $"DBMExport_{fileDate}.csv";
             await FileUtil.SaveAs(_jsModule, fileName, fileData);
@@ -237,7 +237,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
             builder.AddAttribute(5, "HelperTextOnFocus", true);
             builder.AddAttribute(6, "Adornment", Adornment.End);
             builder.AddAttribute(7, "Immediate", true);
-            builder.AddAttribute(8, "SearchFunc", new Func<string, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
+            builder.AddAttribute(8, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DealerViewModel>>>(OnDealerSearchAsync));
             builder.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<DealerViewModel>(this, OnDealerSelect));
             builder.AddAttribute(10, "ShowProgressIndicator", true);
             builder.AddAttribute(11, "ProgressIndicatorColor", Color.Secondary);
@@ -264,7 +264,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.DBM
         {
             builder.OpenComponent<MudTable<DBMViewModel>>(0);
             builder.AddAttribute(1, "AllowUnsorted", false);
-            builder.AddAttribute(2, "ServerData", new Func<TableState, Task<TableData<DBMViewModel>>>(ServerReloadAsync));
+            builder.AddAttribute(2, "ServerData", new Func<TableState, CancellationToken, Task<TableData<DBMViewModel>>>(ServerReloadAsync));
             builder.AddAttribute(3, "SortLabel", "Sort By");
             builder.AddAttribute(4, "Dense", true);
             builder.AddAttribute(5, "Elevation", 0);

@@ -87,7 +87,7 @@ public partial class Index : FluxorComponent
     /// </summary>
     /// <param name="state"></param>
     /// <returns></returns>
-    async Task<TableData<NotificationListViewModel>> RefreshNotificationViewsAsync(TableState state)
+    async Task<TableData<NotificationListViewModel>> RefreshNotificationViewsAsync(TableState state, CancellationToken cancellationToken)
     {
         List<int> selectedZoneIds = _selectedZoneFilters.Count() == _availableZones.Count() ? new List<int>() : _selectedZoneFilters.Select(z => z.Id).ToList();
         List<int> selectedRoleIds = _selectedRoleFilters.Count() == _availableRoles.Count() ? new List<int>() : _selectedRoleFilters.Select(r => r.Value).ToList();
@@ -106,7 +106,7 @@ public partial class Index : FluxorComponent
                 MinimumStartDateUtc = _selectedDateRangeFilter?.Start,
                 MaximumStartDateUtc = _selectedDateRangeFilter?.End,
                 BusinessUnitId = _businessUnitId
-            });
+            }, cancellationToken);
 
         return new TableData<NotificationListViewModel>() { TotalItems = pagedData.TotalRecords, Items = pagedData.Items };
 
@@ -133,7 +133,7 @@ public partial class Index : FluxorComponent
         }
 
         // Else delete message
-        await NotificationsService.DeleteNotificationAsync(notificationToDelete.Id);
+        await NotificationsService.DeleteNotificationAsync(notificationToDelete.Id, CancellationToken.None);
         await _refreshTableAsync();
 
         Snackbar.Add("The notification was deleted successfully!", Severity.Success);

@@ -147,7 +147,7 @@ public class QuestionnaireListItem : ComponentBase
         builder.AddContent(4, (object?)count);
         builder.CloseElement();
 
-        builder.OpenComponent<MudChip>(5);
+        builder.OpenComponent<MudChip<string>>(5);
         builder.AddComponentParameter(6, "Color", count > 0 ? activeColor : Color.Default);
         builder.AddComponentParameter(7, "Disabled", count == 0);
         builder.AddComponentParameter(8, "Class", chipClass);

@@ -12,7 +12,7 @@ public record CustomReportFilters
     public List<int> SelectedEvaluationStatusIds { get; set; } = new();
 
     public string SelectedEvaluationStatusesDisplayText { get; set; } =
-        Shared.Components.CustomReport.CustomReportEvaluationStatusPicker.GetDefaultCustomReportDisplayText();
+        Web.Shared.Components.CustomReport.CustomReportEvaluationStatusPicker.GetDefaultCustomReportDisplayText();
 
     public List<int> SelectedEvaluationTypeIds { get; set; } = new();
     public string SelectedEvaluationTypesDisplayText { get; set; } = CustomReportEvaluationTypePicker.GetDefaultCustomReportDisplayText();
@@ -20,7 +20,7 @@ public record CustomReportFilters
     // Dealer Filters
 
     public List<int> SelectedDealerIds { get; set; } = new();
-    public string SelectedDealerIdsDisplayText { get; set; } = Shared.Components.CustomReport.CustomReportDealerPicker.GetDefaultCustomReportDisplayText();
+    public string SelectedDealerIdsDisplayText { get; set; } = CustomReportDealerDrillDownPicker.GetDefaultCustomReportDisplayText();
 
     // National Zone Filters
 
@@ -35,7 +35,7 @@ public record CustomReportFilters
     public List<int> SelectedLevelIds { get; set; } = new();
 
     public string SelectedLevelIdsDisplayText { get; set; } =
-        Shared.Components.CustomReport.CustomReportLevelPicker.GetDefaultCustomReportDisplayText();
+        Web.Shared.Components.CustomReport.CustomReportLevelPicker.GetDefaultCustomReportDisplayText();
 
     // District evaluation filter
     public List<int> SelectedSalesDistrictIds { get; set; } = new();
@@ -47,7 +47,7 @@ public record CustomReportFilters
 
     public List<string> SelectedStates { get; set; } = new();
 
-    public string SelectedStateIdsDisplayText { get; set; } = Shared.Components.CustomReport.CustomReportStatePicker.GetDefaultCustomReportDisplayText();
+    public string SelectedStateIdsDisplayText { get; set; } = Web.Shared.Components.CustomReport.CustomReportStatePicker.GetDefaultCustomReportDisplayText();
 
     // Configurable Information to Include with Report
 

@@ -8,13 +8,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using System.Net.Http.Json;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
-using Lorneren.DealerEval.Domain.Data.Server.Models;
-using Lorneren.DealerEval.Application.Shared.Features.Notifications.Dtos;
-using Lorneren.DealerEval.Web.Corporate.Client.Pages.Notifications.Models;
-using Lorneren.DealerEval.Web.Shared.Constants;
-using Lorneren.DealerEval.Application.Constants;
-using Lorneren.DealerEval.Application.Shared.Features.Notifications.Queries;
-using Lorneren.DealerEval.Application.Shared.Features.Notifications.Commands;
 using Ardalis.SmartEnum;
 using System.Collections;
 

@@ -134,8 +134,8 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Evaluations
                                 .ToList(),
                             SearchString = _searchString
                         }
-                    }
-                );
+                    },
+                    CancellationToken.None);
 
             return new TableData<EvaluationViewModel> { TotalItems = result.TotalRecords, Items = result.Items };
         }
@@ -158,7 +158,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Evaluations
 
             if (result!.Canceled == false)
             {
-                await EvaluationService.DeleteEvaluationAsync(evaluationToDelete.Id);
+                await EvaluationService.DeleteEvaluationAsync(evaluationToDelete.Id, CancellationToken.None);
 
                 await RefreshData();
             }
@@ -167,7 +167,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Evaluations
         private async Task ExportToCsvAsync()
         {
             var query = new GetEvaluationsCsvQuery();
-            var item = await EvaluationService.GetCsvExportAsync(query);
+            var item = await EvaluationService.GetCsvExportAsync(query, CancellationToken.None);
             var dt = TimeProvider.GetUtcNow();
             var fileName = $"EvaluationsExport_{dt:MM-dd-yyyy}.csv";
             await FileUtil.SaveAs(_jsModule, fileName, item);

@@ -13,7 +13,7 @@ public partial class CustomReportDealerSearchPicker
 
     private DealerViewModel _selectedDealer;
 
-    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString)
+    private async Task<IEnumerable<DealerViewModel>> OnDealerSearchAsync(string searchString, CancellationToken cancellationToken)
     {
         var dealers = (await DealerService.SearchAsync(new()
         {
