@@ -1,11 +1,17 @@
 using Lorneren.DealerEval.Application.Common.Extensions;
+using Lorneren.DealerEval.Application.Common.Utilities;
+using Lorneren.DealerEval.Application.Common.Messaging.ServiceBus.Interfaces;
+using Lorneren.DealerEval.Application.Configuration;
 using Lorneren.DealerEval.Application.Data.Repositories;
+using Lorneren.DealerEval.Application.Services.Interfaces;
 using Lorneren.DealerEval.Domain.Data.Server;
 using Lorneren.DealerEval.Web.Corporate.Api;
 using Lorneren.DealerEval.Web.Corporate.Data;
 using Lorneren.DealerEval.Web.Corporate.Data.Repositories;
 using Lorneren.DealerEval.Web.Corporate.Endpoints;
 using Lorneren.DealerEval.Web.Corporate.Identity;
+using Lorneren.DealerEval.Web.Corporate.Services;
+using Lorneren.DealerEval.Web.Corporate.Utilities;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
@@ -14,6 +20,8 @@ using Serilog;
 using Serilog.AspNetCore.Ingestion;
 
 var builder = WebApplication.CreateBuilder(args);
+// Serve the client's files (wwwroot, _framework) from the build output in any environment, not only Development.
+builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddSerilog(logger => logger.ReadFrom.Configuration(builder.Configuration).WriteTo.Console());
 
@@ -42,8 +50,16 @@ builder.Services.AddScoped<IEvaluationRepository, EvaluationRepository>();
 builder.Services.AddScoped<IEvaluationUploadRepository, EvaluationUploadRepository>();
 builder.Services.AddScoped<IQuestionnaireRepository, QuestionnaireRepository>();
 builder.Services.AddScoped<INotificationsRepository, NotificationsRepository>();
+builder.Services.AddSingleton<ICsvProcessor, CsvProcessor>(); // CSV files on CsvHelper (Services/CsvProcessor.cs)
 
 // Outside services and their stand-ins (one line each)
+builder.Services.AddSingleton<IPdfProcessor, PdfProcessor>(); // GemBox stand-in: stubs/GemBox (headless chromium)
+builder.Services.AddConfiguration<AzureBlobStorageConfiguration>(builder.Configuration, AzureBlobStorageConfiguration.SectionName);
+builder.Services.AddConfiguration<AzureServiceBusConfiguration>(builder.Configuration, AzureServiceBusConfiguration.SectionName);
+builder.Services.AddSingleton<IBlobStorageService, BlobStorageService>(); // Azure.Storage.Blobs, at Azurite (Services/BlobStorageService.cs)
+builder.Services.AddSingleton<InProcessServiceBus>().AddSingleton<IServiceBusService>(s => s.GetRequiredService<InProcessServiceBus>()); // Service Bus stand-in: stubs/ServiceBus
+builder.Services.AddHostedService<ServiceBusMessageConsumer>(); // the queue's worker (Services/ServiceBusMessageConsumer.cs)
+builder.Services.AddSingleton<IAuth0Service, InMemoryAuth0Service>(); // Auth0 Management API stand-in: stubs/Auth0
 
 // Sign-in: a cookie (the API answers 401/403 instead of redirecting); antiforgery header X-XSRF-TOKEN.
 builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
@@ -74,6 +90,12 @@ app.UseMiddleware<ApiAntiforgeryMiddleware>();
 // The API: one line per area (Endpoints/<Area>Endpoints.cs)
 app.MapIdentityEndpoints();
 app.MapZoneEndpoints();
+app.MapDealerEndpoints();
+app.MapEvaluationEndpoints();
+app.MapReportEndpoints();
+app.MapQuestionnaireEndpoints();
+app.MapNotificationEndpoints();
+app.MapUploadEndpoints();
 
 app.MapFallbackToFile("index.html");
 

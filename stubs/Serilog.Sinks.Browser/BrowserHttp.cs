@@ -42,9 +42,15 @@ public static class LoggerConfigurationBrowserHttpExtensions
             if (controlLevelSwitch != null)
             {
                 var body = await response.Content.ReadAsStringAsync();
-                if (body.StartsWith('{')
-                    && JsonDocument.Parse(body).RootElement.TryGetProperty("MinimumLevelAccepted", out var level)
-                    && Enum.TryParse<LogEventLevel>(level.GetString(), out var minimumLevel))
+                if (!body.StartsWith('{'))
+                {
+                    return;
+                }
+
+                using var answer = JsonDocument.Parse(body);
+                var level = answer.RootElement.EnumerateObject()
+                    .FirstOrDefault(p => p.Name.Equals("MinimumLevelAccepted", StringComparison.OrdinalIgnoreCase)).Value;
+                if (level.ValueKind == JsonValueKind.String && Enum.TryParse<LogEventLevel>(level.GetString(), out var minimumLevel))
                 {
                     controlLevelSwitch.MinimumLevel = minimumLevel;
                 }

@@ -78,7 +78,40 @@ public class UserAccountRepository(DealerEvalServerContext context, TimeProvider
         };
     }
 
-    // Owned by issue 8 (user CSV upload), which writes it.
-    public Task UpsertUserAccountAsync(UpsertUserAccountModel model, CancellationToken cancellationToken) =>
-        throw new NotImplementedException();
+    /// <summary>
+    /// Adds or updates (found by Auth0 id or e-mail) the account of an uploaded user: names, Auth0 id, zone and district
+    /// (added when missing), and its roles and business units replaced by the uploaded ones. A new account is active.
+    /// </summary>
+    public async Task UpsertUserAccountAsync(UpsertUserAccountModel model, CancellationToken cancellationToken)
+    {
+        var zoneId = await UploadMerge.ZoneIdAsync(Context, model.ZoneName, cancellationToken);
+        var districtId = await UploadMerge.DistrictIdAsync(Context, model.ZoneName, model.DistrictName, cancellationToken);
+        var email = model.EmailAddress.ToLower();
+        var account = await Context.UserAccounts.AsTracking().Include(u => u.UserAccountRoles).Include(u => u.UserAccountBusinessUnits)
+            .FirstOrDefaultAsync(u => u.Auth0Id == model.Auth0Id || u.EmailAddress.ToLower() == email, cancellationToken)
+            ?? Context.UserAccounts.Add(new UserAccount { IsActive = true }).Entity;
+
+        account.Auth0Id = model.Auth0Id;
+        account.FirstName = model.FirstName;
+        account.LastName = model.LastName;
+        account.EmailAddress = model.EmailAddress;
+        account.ZoneId = zoneId;
+        account.DistrictId = districtId;
+
+        account.UserAccountRoles.Where(r => r.RoleId != model.RoleId).ToList().ForEach(r => account.UserAccountRoles.Remove(r));
+        if (account.UserAccountRoles.Count == 0)
+        {
+            account.UserAccountRoles.Add(new UserAccountRole { RoleId = model.RoleId });
+        }
+
+        var businessUnitIds = UploadMerge.BusinessUnitIds(model.BusinessUnits);
+        account.UserAccountBusinessUnits.Where(b => !businessUnitIds.Contains(b.BusinessUnitId)).ToList()
+            .ForEach(b => account.UserAccountBusinessUnits.Remove(b));
+        foreach (var id in businessUnitIds.Where(id => account.UserAccountBusinessUnits.All(b => b.BusinessUnitId != id)))
+        {
+            account.UserAccountBusinessUnits.Add(new UserAccountBusinessUnit { BusinessUnitId = id });
+        }
+
+        await Context.SaveChangesAsync(cancellationToken);
+    }
 }

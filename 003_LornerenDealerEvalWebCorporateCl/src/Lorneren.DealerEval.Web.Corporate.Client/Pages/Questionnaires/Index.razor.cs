@@ -274,7 +274,7 @@ public partial class Index : ComponentBase
             __builder2.AddComponentParameter(31, "Icon", (object)"<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 8c1.1 0 2-.9 2-2s-.9-2-2-2-2 .9-2 2 .9 2 2 2zm0 2c-1.1 0-2 .9-2 2s.9 2 2 2 2-.9 2-2-.9-2-2-2zm0 6c-1.1 0-2 .9-2 2s.9 2 2 2 2-.9 2-2-.9-2-2-2z\"/>");
             __builder2.AddComponentParameter(32, "AnchorOrigin", (object)global::MudBlazor.Origin.BottomRight);
             __builder2.AddComponentParameter(33, "TransformOrigin", (object)global::MudBlazor.Origin.TopRight);
-            __builder2.AddComponentParameter(34, "Elevation", (object)0);
+            __builder2.AddComponentParameter(34, "DropShadow", (object)false);
             __builder2.AddAttribute(35, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) => {
                 __builder3.OpenComponent<MudMenuItem>(36);
                 __builder3.AddComponentParameter(37, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, DownloadAll)));

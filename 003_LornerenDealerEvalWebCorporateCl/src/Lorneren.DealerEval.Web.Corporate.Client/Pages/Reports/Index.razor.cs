@@ -224,7 +224,7 @@ public class Index : ComponentBase
                         buttonItemBuilder.OpenComponent<MudButton>(30);
                         buttonItemBuilder.AddComponentParameter(31, "Color", Color.Primary);
                         buttonItemBuilder.AddComponentParameter(32, "Variant", Variant.Filled);
-                        buttonItemBuilder.AddComponentParameter(33, "DisableElevation", true);
+                        buttonItemBuilder.AddComponentParameter(33, "DropShadow", false);
                         buttonItemBuilder.AddComponentParameter(34, "Href", "/reports/custombuilder");
                         buttonItemBuilder.AddAttribute(35, "ChildContent", (RenderFragment)(buttonBuilder =>
                         {

@@ -63,8 +63,8 @@ public class HeaderMenu : ComponentBase
     {
         builder.OpenComponent<MudNavButton>(10);
         builder.AddComponentParameter(11, "Variant", Variant.Text);
-        builder.AddComponentParameter(12, "DisableElevation", true);
-        builder.AddComponentParameter(13, "Link", link);
+        builder.AddComponentParameter(12, "DropShadow", false);
+        builder.AddComponentParameter(13, "Href", link);
         builder.AddComponentParameter(14, "Match", match);
         builder.AddComponentParameter(15, "Class", "ml-0");
         builder.AddComponentParameter(16, "ChildContent", (RenderFragment)(content => content.AddContent(17, text)));

@@ -59,6 +59,9 @@ public class MainLayout : LayoutComponentBase
         builder.AddComponentParameter(1, "Theme", Themes.DefaultTheme);
         builder.CloseComponent();
 
+        builder.OpenComponent<MudPopoverProvider>(8);
+        builder.CloseComponent();
+
         builder.OpenComponent<MudDialogProvider>(2);
         builder.CloseComponent();
 

@@ -44,6 +44,8 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Shared
             builder.AddComponentParameter(1, "Theme", Themes.DefaultTheme);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n");
+            builder.OpenComponent<MudPopoverProvider>(85);
+            builder.CloseComponent();
             builder.OpenComponent<MudDialogProvider>(3);
             builder.CloseComponent();
             builder.AddMarkupContent(4, "\r\n");

@@ -10,7 +10,7 @@ public partial class QuestionnaireQuestionList
 
     public string QuestionCategory { get; set; } = null!;
 
-    public string QuestionGroup { get; set; } = null!;
+    public string? QuestionGroup { get; set; } = null!;
 
     public string QuestionDescription { get; set; } = null!;
 

@@ -72,7 +72,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Components.Cust
                                 foreach (var item in _availableSalesDistricts)
                                 {
                                     paperBuilder.OpenComponent<CheckboxGroupItem<DistrictViewModel>>(28);
-                                    paperBuilder.AddComponentParameter(29, "Index", item);
+                                    paperBuilder.SetKey(item);
                                     paperBuilder.AddComponentParameter(30, "Value", item);
                                     paperBuilder.CloseComponent();
                                 }
@@ -87,7 +87,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Components.Cust
                                 foreach (var item in _availableDbmDistricts)
                                 {
                                     paperBuilder.OpenComponent<CheckboxGroupItem<DistrictViewModel>>(36);
-                                    paperBuilder.AddComponentParameter(37, "Index", item);
+                                    paperBuilder.SetKey(item);
                                     paperBuilder.AddComponentParameter(38, "Value", item);
                                     paperBuilder.CloseComponent();
                                 }

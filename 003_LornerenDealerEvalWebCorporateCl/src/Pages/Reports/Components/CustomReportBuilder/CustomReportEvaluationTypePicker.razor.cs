@@ -46,7 +46,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Reports.Components.Cust
                     foreach (var evalType in _availableTypes)
                     {
                         groupBuilder.OpenComponent<CheckboxGroupItem<EvaluationTypes>>(9);
-                        groupBuilder.AddComponentParameter(10, "Index", evalType);
+                        groupBuilder.SetKey(evalType);
                         groupBuilder.AddComponentParameter(11, "Value", evalType);
                         groupBuilder.CloseComponent();
                     }

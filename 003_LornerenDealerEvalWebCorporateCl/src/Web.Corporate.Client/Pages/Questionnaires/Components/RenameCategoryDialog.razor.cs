@@ -74,7 +74,7 @@ public class RenameCategoryDialog : ComponentBase
             actions.AddComponentParameter(31, "Variant", Variant.Filled);
             actions.AddComponentParameter(32, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
             actions.AddComponentParameter(33, "Size", Size.Large);
-            actions.AddComponentParameter(34, "DisableElevation", true);
+            actions.AddComponentParameter(34, "DropShadow", false);
             actions.AddComponentParameter(35, "ChildContent", (RenderFragment)(text => text.AddMarkupContent(36, "Rename")));
             actions.CloseComponent();
 

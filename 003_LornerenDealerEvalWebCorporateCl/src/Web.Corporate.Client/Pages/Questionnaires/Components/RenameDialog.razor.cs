@@ -65,7 +65,7 @@ public class RenameDialog : ComponentBase
             actions.AddComponentParameter(25, "Variant", Variant.Filled);
             actions.AddComponentParameter(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
             actions.AddComponentParameter(27, "Size", Size.Large);
-            actions.AddComponentParameter(28, "DisableElevation", true);
+            actions.AddComponentParameter(28, "DropShadow", false);
             actions.AddComponentParameter(29, "ChildContent", (RenderFragment)(text => text.AddContent(30, ButtonText)));
             actions.CloseComponent();
 

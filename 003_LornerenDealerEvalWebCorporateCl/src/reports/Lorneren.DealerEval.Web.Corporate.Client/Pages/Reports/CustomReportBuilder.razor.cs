@@ -197,7 +197,7 @@ public class CustomReportBuilder : ComponentBase
                 item.OpenComponent<MudButton>(25);
                 item.AddAttribute(26, "Color", Color.Primary);
                 item.AddAttribute(27, "Variant", Variant.Outlined);
-                item.AddAttribute(28, "DisableElevation", true);
+                item.AddAttribute(28, "DropShadow", false);
                 item.AddAttribute(29, "Href", "/reports");
                 item.AddAttribute(30, "Class", "d-flex");
                 item.AddAttribute(31, "ChildContent", (RenderFragment)(button => button.AddMarkupContent(32, "Cancel")));
@@ -206,7 +206,7 @@ public class CustomReportBuilder : ComponentBase
                 item.OpenComponent<MudButton>(34);
                 item.AddAttribute(35, "Color", Color.Primary);
                 item.AddAttribute(36, "Variant", Variant.Filled);
-                item.AddAttribute(37, "DisableElevation", true);
+                item.AddAttribute(37, "DropShadow", false);
                 item.AddAttribute(38, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ValidateForm));
                 item.AddAttribute(39, "Class", "d-flex");
                 item.AddAttribute(40, "ChildContent", (RenderFragment)(button => button.AddMarkupContent(41, "Generate Report")));
@@ -315,8 +315,8 @@ public class CustomReportBuilder : ComponentBase
             panel.OpenComponent<MudSwitch<bool>>(120);
             panel.AddAttribute(121, "Label", "Include Questions and Responses");
             panel.AddAttribute(122, "Color", Color.Primary);
-            panel.AddAttribute(123, "Checked", _includeQuestionsAndResponses);
-            panel.AddAttribute(124, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => { _includeQuestionsAndResponses = value; }));
+            panel.AddAttribute(123, "Value", _includeQuestionsAndResponses);
+            panel.AddAttribute(124, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => { _includeQuestionsAndResponses = value; }));
             panel.CloseComponent();
         }));
         builder.CloseComponent();

@@ -52,8 +52,8 @@ public class AccessControl : ComponentBase
             menuBuilder.AddAttribute(8, "ChildContent", (RenderFragment)(itemBuilder =>
             {
                 itemBuilder.OpenComponent<MudMenuItem>(9);
-                itemBuilder.AddComponentParameter(10, "Link", "/api/authorization/account/logout");
-                itemBuilder.AddComponentParameter(11, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M17 7l-1.41 1.41L18.17 11H8v2h10.17l-2.58 2.58L17 17l5-5zM4 5h8V3H4c-1.1 0-2 .9-2 2v14c0 1.1.9 2 2 2h8v-2H4V5z\"/>");
+                itemBuilder.AddComponentParameter(10, "Href", "/api/authorization/account/logout");
+                itemBuilder.AddComponentParameter(11, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M17 7l-1.41 1.41L18.17 11H8v2h10.17l-2.58 2.58L17 17l5-5zM4 5h8V3H4c-1.1 0-2 .9-2 2v14c0 1.1.9 2 2 2h8v-2H4V5z\"/>");
                 itemBuilder.AddComponentParameter(12, "ForceLoad", true);
                 itemBuilder.AddAttribute(13, "ChildContent", (RenderFragment)(textBuilder =>
                 {

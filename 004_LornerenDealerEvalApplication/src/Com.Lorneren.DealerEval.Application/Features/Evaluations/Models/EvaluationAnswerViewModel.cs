@@ -15,5 +15,5 @@ public class EvaluationAnswerViewModel
 	public int SortOrder { get; set; }
 	public int NumberOfPhotos { get; set; }
 	public string UpdatedReason { get; set; }
-	public IList<EvaluationAnswerImageModel> Photos { get; set; }
+	public IList<EvaluationAnswerImageModel> Photos { get; set; } = [];
 }

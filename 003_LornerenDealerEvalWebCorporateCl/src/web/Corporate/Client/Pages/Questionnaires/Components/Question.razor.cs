@@ -93,7 +93,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Questionnaires.Componen
                     header.OpenComponent<MudIconButton>(11);
                     header.AddComponentParameter(12, "Icon", _isExpanded ? CloseIcon : EditNoteIcon);
                     header.AddComponentParameter(13, "Size", Size.Small);
-                    header.AddComponentParameter(14, "Title", _isExpanded ? "Cancel Edit" : "Edit Question");
+                    header.AddComponentParameter(14, "title", _isExpanded ? "Cancel Edit" : "Edit Question");
                     header.AddComponentParameter(15, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ExpandCollapseClick));
                     header.CloseComponent();
 

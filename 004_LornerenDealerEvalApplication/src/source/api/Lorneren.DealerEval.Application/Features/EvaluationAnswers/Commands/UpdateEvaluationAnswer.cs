@@ -24,6 +24,7 @@ public static class UpdateEvaluationAnswer
             NotFoundException.ThrowIfNull(answer, $"Evaluation Answer with Id {request.Answer.EvaluationAnswerId} not found");
             answer.EvaluationStatusId = request.Answer.StatusId;
             answer.UpdatedReason = request.Answer.UpdatedReason;
+            answer.UpdatedByUserAccountId = request.UpdatedByUserAccountId;
             await _evaluationAnswersRepository.SaveChangesAsync(request.UpdatedByUserAccountId, cancellationToken);
             return request.Answer;
         }
