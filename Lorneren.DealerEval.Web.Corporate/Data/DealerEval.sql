@@ -156,7 +156,7 @@ JOIN EvaluationStatusHistory h ON h.EvaluationStatusHistoryId = (
 -- texts are those of EvaluationStatusFormatter: a Not Compliant evaluation may be cured until the end of the quarter
 -- after the one it was completed in. The dealer's own status is a Not Compliant evaluation's if there is one, else the most recent's.
 CREATE VIEW DealerList AS
-WITH dealer AS (
+WITH listed AS (
     SELECT d.DealerId, d.SalesDistrictId, sd.DistrictName AS SalesDistrictName, sd.ZoneId AS SalesZoneId, sz.ZoneName AS SalesZoneName,
            d.DbmDistrictId, bd.DistrictName AS DbmDistrictName, bd.ZoneId AS DbmZoneId, bz.ZoneName AS DbmZoneName,
            d.DealerNumber, d.DealerName, d.Level, d.Address, d.City, d.State, d.PostalCode, d.Url, d.PhotoLargeUrl, d.PhotoSmallUrl,
@@ -186,7 +186,7 @@ WITH dealer AS (
     JOIN Zone bz ON bz.ZoneId = bd.ZoneId
     LEFT JOIN DealerDetail dd ON dd.DealerId = d.DealerId
 ), display AS (
-    SELECT dealer.*,
+    SELECT listed.*,
            CASE WHEN LatestDbmEvaluationStatusId IS NULL OR LatestDbmCompletedDateUtc IS NULL THEN 'No Records'
                 WHEN LatestDbmEvaluationStatusId = 1 THEN 'Compliant (' || CAST(strftime('%m', LatestDbmCompletedDateUtc) AS INTEGER) || '/'
                     || CAST(strftime('%d', LatestDbmCompletedDateUtc) AS INTEGER) || '/' || substr(strftime('%Y', LatestDbmCompletedDateUtc), 3) || ')'
@@ -205,7 +205,7 @@ WITH dealer AS (
                     CASE WHEN DsmDaysToCure <= 0 THEN 'Not Compliant (Cured)' ELSE 'Not Compliant (' || DsmDaysToCure || ' Days)' END
                 ELSE (SELECT s.EvaluationStatusName FROM EvaluationStatus s WHERE s.EvaluationStatusId = LatestDsmEvaluationStatusId)
            END AS DsmStatusDisplay
-    FROM dealer
+    FROM listed
 )
 SELECT display.*,
        CASE WHEN DealerComplianceStatusId = 3 AND LatestDbmEvaluationStatusId = 3

@@ -27,7 +27,7 @@ public static class NotificationEndpoints
         });
 
         notifications.MapDelete("{id:int}", (int id, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new DeleteNotification.Command(id), cancellationToken));
+            sender.SendApiAsync(new DeleteNotification.Command(id), cancellationToken));
 
         // The dealer app's sync down.
         notifications.MapGet("sync/down", (ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>

@@ -52,10 +52,10 @@ public static class QuestionnaireEndpoints
             sender.SendApiAsync(new CloneQuestionnaire.Command(id, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapPut("{id:guid}/rename", (Guid id, RenameQuestionnaireRequest request, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new RenameQuestionnaire.Command(id, request, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new RenameQuestionnaire.Command(id, request, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapDelete("{id:guid}", (Guid id, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new DeleteQuestionnaire.Command(id, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new DeleteQuestionnaire.Command(id, user.GetUserAccountId()), cancellationToken));
 
         // Raw bytes: the client reads this with GetByteArrayAsync.
         questionnaires.MapGet("{id:guid}/download", async (Guid id, ISender sender, CancellationToken cancellationToken) =>
@@ -66,13 +66,13 @@ public static class QuestionnaireEndpoints
             sender.SendApiAsync(new AddQuestion.Command(id, question, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapPut("{id:guid}/questions/sort", (Guid id, IList<Guid> questions, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new UpdateQuestionSort.Command(id, questions, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new UpdateQuestionSort.Command(id, questions, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapPut("{id:guid}/questions/category/rename", (Guid id, RenameQuestionCategoryRequest request, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new RenameQuestionCategory.Command(id, request, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new RenameQuestionCategory.Command(id, request, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapPut("{id:guid}/questions/group/rename", (Guid id, RenameQuestionGroupRequest request, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new RenameQuestionGroup.Command(id, request, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new RenameQuestionGroup.Command(id, request, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapGet("{id:guid}/questions/{questionId:guid}/summary", (Guid id, Guid questionId, ISender sender, CancellationToken cancellationToken) =>
             sender.SendApiAsync(new GetQuestionnaireQuestionSummary.Query(id, questionId), cancellationToken));
@@ -84,23 +84,13 @@ public static class QuestionnaireEndpoints
             sender.SendApiAsync(new CloneQuestion.Command(id, questionId, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapPut("{id:guid}/questions/{questionId:guid}", (Guid id, Guid questionId, QuestionModel question, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new UpdateQuestion.Command(id, questionId, question, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new UpdateQuestion.Command(id, questionId, question, user.GetUserAccountId()), cancellationToken));
 
         questionnaires.MapDelete("{id:guid}/questions/{questionId:guid}", (Guid id, Guid questionId, ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
-            sender.SendWithoutDataAsync(new DeleteQuestion.Command(id, questionId, user.GetUserAccountId()), cancellationToken));
+            sender.SendApiAsync(new DeleteQuestion.Command(id, questionId, user.GetUserAccountId()), cancellationToken));
 
         // The dealer app's sync down.
         questionnaires.MapGet("sync/down", (ClaimsPrincipal user, ISender sender, CancellationToken cancellationToken) =>
             sender.SendApiAsync(new GetQuestionnairesForSync.Query(user.GetAuth0Id()), cancellationToken));
-    }
-
-    /// <summary>
-    /// Sends a command that returns Unit and answers a succeeded ApiResult without data: the client reads some of these
-    /// answers as ApiResult&lt;Guid&gt;, which an empty "data" object would fail.
-    /// </summary>
-    internal static async Task<IResult> SendWithoutDataAsync(this ISender sender, IRequest<Unit> request, CancellationToken cancellationToken)
-    {
-        await sender.Send(request, cancellationToken);
-        return TypedResults.Ok(ApiResult.Success());
     }
 }
