@@ -87,7 +87,7 @@ public class UserAccountRepository(DealerEvalServerContext context, TimeProvider
         var zoneId = await UploadMerge.ZoneIdAsync(Context, model.ZoneName, cancellationToken);
         var districtId = await UploadMerge.DistrictIdAsync(Context, model.ZoneName, model.DistrictName, cancellationToken);
         var email = model.EmailAddress.ToLower();
-        var account = await Context.UserAccounts.AsTracking().Include(u => u.UserAccountRoles).Include(u => u.UserAccountBusinessUnits)
+        var account = await Context.UserAccounts.AsTracking().AsSplitQuery().Include(u => u.UserAccountRoles).Include(u => u.UserAccountBusinessUnits)
             .FirstOrDefaultAsync(u => u.Auth0Id == model.Auth0Id || u.EmailAddress.ToLower() == email, cancellationToken)
             ?? Context.UserAccounts.Add(new UserAccount { IsActive = true }).Entity;
 
