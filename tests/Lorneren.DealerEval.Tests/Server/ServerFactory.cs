@@ -21,8 +21,6 @@ public class ServerFactory : WebApplicationFactory<Program>
     protected override void ConfigureWebHost(IWebHostBuilder builder)
     {
         builder.UseSetting("ConnectionStrings:DealerEval", $"Data Source={_databasePath}");
-        // As `dotnet run` (Production) does: each handler's services are resolved when its request is sent.
-        builder.UseDefaultServiceProvider(options => options.ValidateOnBuild = false);
     }
 
     /// <summary>A client that keeps cookies and does not follow redirects, as a browser tab would see them.</summary>
