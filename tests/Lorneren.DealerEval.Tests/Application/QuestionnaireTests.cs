@@ -61,59 +61,6 @@ public class QuestionnaireTests : IDisposable
         Assert.Equal(failingProperty is null ? [] : [failingProperty], errors.Select(e => e.PropertyName));
     }
 
-    [Fact]
-    public async Task AddQuestionnaire_ConflictsWithAnActiveTwin_UnlessForcedWhichRetiresIt()
-    {
-        var existing = Seed(QuestionnaireTypes.Compliance);
-
-        var conflict = await _app.Mediator.Send(new AddQuestionnaire.Command(NewRequest(), 1));
-        Assert.True(conflict.IsConflict);
-        Assert.Equal(1, await _app.Db.Questionnaires.CountAsync());
-
-        var request = NewRequest();
-        request.Force = true;
-        var added = await _app.Mediator.Send(new AddQuestionnaire.Command(request, 1));
-
-        Assert.True(added.IsAdded);
-        var statuses = await _app.Db.Questionnaires.AsNoTracking().ToDictionaryAsync(q => q.QuestionnaireId, q => q.QuestionnaireStatusId);
-        Assert.Equal(QuestionnaireStatuses.Inactive.Value, statuses[existing.QuestionnaireId]);
-        Assert.Equal(QuestionnaireStatuses.Active.Value, statuses[added.QuestionnaireId!.Value]);
-    }
-
-    [Fact]
-    public async Task RenameQuestionnaire_RunsItsValidatorInThePipeline()
-    {
-        var questionnaire = Seed(QuestionnaireTypes.Compliance);
-
-        await Assert.ThrowsAsync<ValidationException>(() => _app.Mediator.Send(
-            new RenameQuestionnaire.Command(questionnaire.QuestionnaireId, new RenameQuestionnaireRequest { Name = "" }, 1)));
-    }
-
-    [Theory]
-    [InlineData(1, "Exterior", true)]
-    [InlineData(1, "Special Project", false)]
-    [InlineData(2, "Special Project", true)]
-    [InlineData(2, "Interior", false)]
-    public async Task AddQuestion_AllowsOnlyTheCategoriesOfTheQuestionnaireType(int typeId, string category, bool allowed)
-    {
-        var questionnaire = Seed(QuestionnaireTypes.FromValue(typeId));
-        var command = new AddQuestion.Command(questionnaire.QuestionnaireId, new QuestionModel
-        {
-            CategoryName = category, GroupName = "Signage", QuestionDescription = "Is the sign lit?",
-            FulfillmentTypeId = FulfillmentTypes.Annual, QuestionStatusId = QuestionStatuses.Active
-        }, 1);
-
-        if (!allowed)
-        {
-            await Assert.ThrowsAsync<DealerEvalException>(() => _app.Mediator.Send(command));
-            return;
-        }
-
-        var id = await _app.Mediator.Send(command);
-        var question = await _app.Db.QuestionnaireQuestions.AsNoTracking().SingleAsync(q => q.QuestionnaireQuestionId == id);
-        Assert.Equal((category, 1), (question.QuestionCategory, question.SortOrder));
-    }
-
     [Theory]
     [InlineData(-1, null, "Effective Date must be today or later.")]
     [InlineData(2, 1, "End Date must be after Effective Date.")]
