@@ -22,7 +22,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
     /// and a newer one now Compliant; DBM: Not Compliant long ago), Bravo (D1; Powersports; no evaluations; a small photo) and
     /// Charlie (D2; Power Equipment; DSM Override). A district DSM of D1 (Powersports, Marine) and a DBM of the zone (the same).
     /// </summary>
-    private record Seed(string Tag, int ZoneId, string ZoneName, int AlphaId, int BravoId, int CharlieId, int DsmId, int DbmId);
+    private record Seed(string Tag, int ZoneId, string ZoneName, int AlphaId, int BravoId, int CharlieId, int DsmId, int DbmId, int ZoneDsmId);
 
     private async Task<Seed> SeedAsync()
     {
@@ -48,6 +48,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         };
         var dsm = NewUser("Dana", Roles.DistrictDSM);
         var dbm = NewUser("Bert", Roles.DBM);
+        var zoneDsm = NewUser("Zed", Roles.ZoneDSM);
         var questionnaire = new Questionnaire
         {
             QuestionnaireId = Guid.NewGuid(), QuestionnaireName = "Q", Level = 2, BusinessUnitId = 1, RoleId = 5, QuestionnaireStatusId = 1,
@@ -64,7 +65,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
 
         await server.WithDatabaseAsync(db =>
         {
-            db.AddRange(alpha, bravo, charlie, dsm, dbm);
+            db.AddRange(alpha, bravo, charlie, dsm, dbm, zoneDsm);
             db.UserAccountLogins.Add(new UserAccountLogin { UserAccount = dsm, Timestamp = new DateTime(2025, 2, 3), UserAccountLoginTypeId = 1, WasSuccessful = true });
             db.Evaluations.AddRange(
                 NewEvaluation(alpha, EvaluationTypes.DSM, new DateTime(2024, 6, 1), EvaluationStatuses.NotCompliant),
@@ -78,7 +79,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
             await scope.ServiceProvider.GetRequiredService<ISender>().Send(new MergeDealerDetail.Command([alpha.DealerId, bravo.DealerId, charlie.DealerId]));
         }
 
-        return new Seed(tag, zone.ZoneId, zone.ZoneName, alpha.DealerId, bravo.DealerId, charlie.DealerId, dsm.UserAccountId, dbm.UserAccountId);
+        return new Seed(tag, zone.ZoneId, zone.ZoneName, alpha.DealerId, bravo.DealerId, charlie.DealerId, dsm.UserAccountId, dbm.UserAccountId, zoneDsm.UserAccountId);
     }
 
     private static async Task<PagedResult<T>> PostSearchAsync<T>(HttpClient client, string route, object query) =>
@@ -150,7 +151,9 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         var all = Assert.Single((await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dsmId = seed.DsmId })).Items);
         var marine = Assert.Single((await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dsmId = seed.DsmId, businessUnitId = 2 })).Items);
         var csv = await ReadCsvLinesAsync(await client.GetAsync("api/dsms/export/csv"));
+        var byDealer = await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dealerId = seed.CharlieId });
 
+        Assert.Equal([seed.ZoneDsmId], byDealer.Items.Select(d => d.UserAccountId)); // the zone DSM covers D2; the district DSM only D1
         Assert.Equal((2, 1, 0, 0, 1), (all.TotalDealers, all.Compliant, all.NotCompliant, all.Override, all.NoRecord));
         Assert.Equal(("D1", Roles.DistrictDSM, new DateTime(2025, 2, 3)), (all.District!.Name, all.Role, all.LastLoginDateUtc));
         Assert.Equal((1, 1, 0), (marine.TotalDealers, marine.Compliant, marine.NoRecord));

@@ -63,7 +63,8 @@ public static class SearchDSMs
                 .Where(x => x.IsActive && x.IsVerified)
                 .Where(x => request.DsmId == default(int?) || x.UserAccountId == request.DsmId.Value)
                 .Where(x => request.DealerId == default(int?)
-                    || _dealerRepo.Items.Any(y => y.SalesDistrictId == x.DistrictId && y.DealerId == request.DealerId.Value))
+                    || _dealerRepo.Items.Any(y => y.DealerId == request.DealerId.Value
+                        && (x.ZoneId == null || (x.DistrictId == null ? y.SalesZoneId == x.ZoneId : y.SalesDistrictId == x.DistrictId))))
                 .Where(x => !request.ZoneIds.Any() || request.ZoneIds.Contains(x.ZoneId!.Value))
                 .Where(x => !request.DistrictIds.Any() || request.DistrictIds.Contains(x.DistrictId!.Value));
         }
