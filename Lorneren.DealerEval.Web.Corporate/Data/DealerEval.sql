@@ -312,7 +312,6 @@ GROUP BY ua.UserAccountId;
 -- == Evaluations and reports ==
 
 -- Evaluations that are not deleted, with their questionnaire's role name and their most recent status (MostRecentStatusEvaluation).
-DROP VIEW IF EXISTS EvaluationList;
 CREATE VIEW EvaluationList AS
 SELECT m.EvaluationId, m.EvaluationTypeId, m.DealerId, m.QuestionnaireId, m.QuestionnaireName, m.QuestionnaireLevel,
        m.QuestionnaireBusinessUnitId, m.QuestionnaireRoleId, r.RoleName AS QuestionnaireRoleName,
@@ -327,7 +326,6 @@ WHERE m.DeletedDateUtc IS NULL;
 -- the next one, a row per changed field (status, notes, photos), dated when the older version ended, with the newer
 -- version's updater and reason. The evaluation's own status changes (EvaluationStatusHistory after the first, e.g. an
 -- override): field EvaluationStatusId, no answer.
-DROP VIEW IF EXISTS EvaluationAnswerHistoryList;
 CREATE VIEW EvaluationAnswerHistoryList AS
 WITH version AS (
     SELECT EvaluationAnswerId, EvaluationId, QuestionDescription, EvaluationStatusId, Notes, Photo1Url, Photo2Url, Photo3Url,
@@ -379,7 +377,6 @@ WHERE s.PreviousStatusId IS NOT NULL;
 
 -- Questionnaires that are not deleted, with their type, business unit, role and user names, and how many live
 -- questions each category (Exterior, Interior, Special Project) holds.
-DROP VIEW IF EXISTS QuestionnaireList;
 CREATE VIEW QuestionnaireList AS
 SELECT q.QuestionnaireId, q.QuestionnaireName, q.QuestionnaireTypeId, qt.QuestionnaireTypeName, q.Level,
        q.BusinessUnitId, bu.BusinessUnitName, q.RoleId, q.QuestionnaireStatusId, r.RoleName, q.CreatedDateUtc, q.UpdatedDateUtc,
@@ -401,7 +398,6 @@ WHERE q.DeletedDateUtc IS NULL;
 
 -- The live questions of questionnaires that are not deleted, with their questionnaire's name, fulfillment type, status and user names
 -- (deleted-by columns empty: the map reads them as non-null strings).
-DROP VIEW IF EXISTS QuestionnaireQuestionList;
 CREATE VIEW QuestionnaireQuestionList AS
 SELECT qq.QuestionnaireQuestionId, qq.QuestionnaireId, q.QuestionnaireName, qq.QuestionCategory, qq.QuestionGroup, qq.QuestionDescription,
        qq.EffectiveDate, qq.EndDate, qq.IsRequired, qq.IsPhotoRequired, qq.NumberOfPhotos,
@@ -420,7 +416,6 @@ LEFT JOIN UserAccount du ON du.UserAccountId = qq.DeletedByUserAccountId
 WHERE qq.DeletedDateUtc IS NULL AND q.DeletedDateUtc IS NULL;
 
 -- A questionnaire's activity log: each distinct version (the current row and the ones the history triggers kept), when and by whom it was made.
-DROP VIEW IF EXISTS QuestionnaireHistoryList;
 CREATE VIEW QuestionnaireHistoryList AS
 SELECT v.QuestionnaireId, v.QuestionnaireName, v.UpdatedDateUtc, v.UpdatedByUserAccountId, ua.FirstName || ' ' || ua.LastName AS UpdatedByName
 FROM (SELECT QuestionnaireId, QuestionnaireName, UpdatedDateUtc, UpdatedByUserAccountId FROM Questionnaire
@@ -429,7 +424,6 @@ FROM (SELECT QuestionnaireId, QuestionnaireName, UpdatedDateUtc, UpdatedByUserAc
 LEFT JOIN UserAccount ua ON ua.UserAccountId = v.UpdatedByUserAccountId;
 
 -- A question's activity log, the same way.
-DROP VIEW IF EXISTS QuestionnaireQuestionHistoryList;
 CREATE VIEW QuestionnaireQuestionHistoryList AS
 SELECT v.QuestionnaireId, v.QuestionnaireQuestionId, v.UpdatedDateUtc, v.UpdatedByUserAccountId, ua.FirstName || ' ' || ua.LastName AS UpdatedByName
 FROM (SELECT QuestionnaireId, QuestionnaireQuestionId, UpdatedDateUtc, UpdatedByUserAccountId FROM QuestionnaireQuestion

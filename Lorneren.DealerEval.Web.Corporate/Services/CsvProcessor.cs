@@ -32,12 +32,6 @@ public class CsvProcessor : ICsvProcessor
     {
         using var csv = new CsvReader(reader, CultureInfo.InvariantCulture, leaveOpen: true);
         csv.Context.RegisterClassMap<TMap>();
-        var records = new List<TEntity>();
-        await foreach (var record in csv.GetRecordsAsync<TEntity>())
-        {
-            records.Add(record);
-        }
-
-        return records;
+        return await csv.GetRecordsAsync<TEntity>().ToListAsync();
     }
 }

@@ -25,7 +25,8 @@ public class DealerRepository(DealerEvalServerContext context, TimeProvider time
         var districtIds = new Dictionary<string, int?>();
         foreach (var code in rows.SelectMany(r => new[] { r.SalesZoneDistrict, r.DbmZoneDistrict }).OfType<string>().Select(c => c.Trim()).Distinct())
         {
-            districtIds[code] = code.Length < 2 ? null : await UploadMerge.DistrictIdAsync(Context, code[..1], code[1..], cancellationToken);
+            districtIds[code] = code.Length < 2 ? null
+                : await UploadMerge.DistrictIdAsync(Context, await UploadMerge.ZoneIdAsync(Context, code[..1], cancellationToken), code[1..], cancellationToken);
         }
 
         var numbers = rows.Select(r => r.DealerNumber).ToList();
@@ -59,15 +60,8 @@ public class DealerRepository(DealerEvalServerContext context, TimeProvider time
             dealer.PhoneNumber = row.PhoneNumber;
             dealer.UpdatedDateUtc = timeProvider.GetUtcNow().UtcDateTime;
 
-            var businessUnitIds = UploadMerge.BusinessUnitIds(row.BusinessUnits);
-            foreach (var unit in dealer.DealerBusinessUnits.Where(u => !businessUnitIds.Contains(u.BusinessUnitId)).ToList())
-            {
-                dealer.DealerBusinessUnits.Remove(unit);
-            }
-            foreach (var id in businessUnitIds.Where(id => dealer.DealerBusinessUnits.All(u => u.BusinessUnitId != id)))
-            {
-                dealer.DealerBusinessUnits.Add(new DealerBusinessUnit { BusinessUnitId = id });
-            }
+            UploadMerge.Replace(dealer.DealerBusinessUnits, UploadMerge.BusinessUnitIds(row.BusinessUnits),
+                u => u.BusinessUnitId, id => new DealerBusinessUnit { BusinessUnitId = id });
         }
 
         await Context.SaveChangesAsync(cancellationToken);
@@ -92,22 +86,23 @@ public class DealerRepository(DealerEvalServerContext context, TimeProvider time
         {
             var dbm = evaluations[(dealerId, EvaluationTypes.DBM.Value)].ToList();
             var dsm = evaluations[(dealerId, EvaluationTypes.DSM.Value)].ToList();
-            var dbmStatus = dbm.FirstOrDefault()?.EvaluationStatusId ?? EvaluationStatuses.NoRecords.Value;
-            var dsmStatus = dsm.FirstOrDefault()?.EvaluationStatusId ?? EvaluationStatuses.NoRecords.Value;
+            var (latestDbm, latestDsm) = (dbm.FirstOrDefault(), dsm.FirstOrDefault());
+            var dbmStatus = latestDbm?.EvaluationStatusId ?? EvaluationStatuses.NoRecords.Value;
+            var dsmStatus = latestDsm?.EvaluationStatusId ?? EvaluationStatuses.NoRecords.Value;
             var mostRecent = dbm.Concat(dsm).MaxBy(e => e.CompletedDateUtc);
             return new DealerDetail
             {
                 DealerId = dealerId,
-                LatestDbmEvaluationId = dbm.FirstOrDefault()?.EvaluationId,
-                LatestDbmEvaluationStatusDateUtc = dbm.FirstOrDefault()?.LastEvaluationStatusDateUtc,
-                LatestDbmCompletedDateUtc = dbm.FirstOrDefault()?.CompletedDateUtc,
-                LatestDbmEvaluationStatusId = dbm.FirstOrDefault()?.EvaluationStatusId,
+                LatestDbmEvaluationId = latestDbm?.EvaluationId,
+                LatestDbmEvaluationStatusDateUtc = latestDbm?.LastEvaluationStatusDateUtc,
+                LatestDbmCompletedDateUtc = latestDbm?.CompletedDateUtc,
+                LatestDbmEvaluationStatusId = latestDbm?.EvaluationStatusId,
                 LatestNotCompliantDbmEvaluationDateUtc = LatestCompletedDate(dbm, EvaluationStatuses.NotCompliant),
                 LatestCompliantDbmEvaluationDateUtc = LatestCompletedDate(dbm, EvaluationStatuses.Compliant, EvaluationStatuses.Override),
-                LatestDsmEvaluationId = dsm.FirstOrDefault()?.EvaluationId,
-                LatestDsmEvaluationStatusDateUtc = dsm.FirstOrDefault()?.LastEvaluationStatusDateUtc,
-                LatestDsmCompletedDateUtc = dsm.FirstOrDefault()?.CompletedDateUtc,
-                LatestDsmEvaluationStatusId = dsm.FirstOrDefault()?.EvaluationStatusId,
+                LatestDsmEvaluationId = latestDsm?.EvaluationId,
+                LatestDsmEvaluationStatusDateUtc = latestDsm?.LastEvaluationStatusDateUtc,
+                LatestDsmCompletedDateUtc = latestDsm?.CompletedDateUtc,
+                LatestDsmEvaluationStatusId = latestDsm?.EvaluationStatusId,
                 LatestNotCompliantDsmEvaluationDateUtc = LatestCompletedDate(dsm, EvaluationStatuses.NotCompliant),
                 LatestCompliantDsmEvaluationDateUtc = LatestCompletedDate(dsm, EvaluationStatuses.Compliant, EvaluationStatuses.Override),
                 DbmComplianceStatusId = dbmStatus,
@@ -146,13 +141,7 @@ public class DealerRepository(DealerEvalServerContext context, TimeProvider time
             .FirstAsync(cancellationToken);
         var role = await Context.EffectiveRoles.FirstOrDefaultAsync(r => r.UserAccountId == userAccountId, cancellationToken);
 
-        var dealers = Context.Dealers.Where(d => d.DealerBusinessUnits.Any(b => account.BusinessUnitIds.Contains(b.BusinessUnitId)));
-        if (role is { IsCorporate: 0, IsNationalDSM: 0 })
-        {
-            dealers = role.IsDBM == 1 ? dealers.Where(d => d.DbmDistrict.ZoneId == account.ZoneId)
-                : role.IsZoneDSM == 1 ? dealers.Where(d => d.SalesDistrict.ZoneId == account.ZoneId)
-                : dealers.Where(d => d.SalesDistrictId == account.DistrictId);
-        }
+        var dealers = UserAccountRepository.VisibleDealers(Context, role, account.ZoneId, account.DistrictId, account.BusinessUnitIds);
 
         var existing = request.ExistingDealerIds?.ToList() ?? [];
         var lastSync = request.LastSyncDateUtc;

@@ -26,10 +26,9 @@ internal static class UploadMerge
         return zone.ZoneId;
     }
 
-    /// <summary>The id of the district of this name in the zone of this name, adding either when missing; null for no name.</summary>
-    public static async Task<int?> DistrictIdAsync(DealerEvalServerContext context, string? zoneName, string? districtName, CancellationToken cancellationToken)
+    /// <summary>The id of the district of this name in the zone, adding it when missing; null for no zone or no name.</summary>
+    public static async Task<int?> DistrictIdAsync(DealerEvalServerContext context, int? zoneId, string? districtName, CancellationToken cancellationToken)
     {
-        var zoneId = await ZoneIdAsync(context, zoneName, cancellationToken);
         if (zoneId is null || string.IsNullOrWhiteSpace(districtName))
         {
             return null;
@@ -52,4 +51,18 @@ internal static class UploadMerge
             .Where(id => id != 0)
             .Distinct()
             .ToList();
+
+    /// <summary>Makes the collection hold one item per id: removes the items of other ids and adds those missing.</summary>
+    public static void Replace<T>(ICollection<T> items, IReadOnlyCollection<int> ids, Func<T, int> idOf, Func<int, T> create)
+    {
+        foreach (var item in items.Where(i => !ids.Contains(idOf(i))).ToList())
+        {
+            items.Remove(item);
+        }
+
+        foreach (var id in ids.Where(id => items.All(i => idOf(i) != id)))
+        {
+            items.Add(create(id));
+        }
+    }
 }

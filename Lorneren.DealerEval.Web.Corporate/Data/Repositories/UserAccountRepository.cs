@@ -33,24 +33,10 @@ public class UserAccountRepository(DealerEvalServerContext context, TimeProvider
 
         var role = await Context.EffectiveRoles.FirstOrDefaultAsync(r => r.UserAccountId == account.UserAccountId, cancellationToken);
 
+        var dealers = VisibleDealers(Context, role, account.ZoneId, account.DistrictId, account.BusinessUnitIds);
         var districts = Context.Districts.AsQueryable();
-        var dealers = Context.Dealers
-            .Where(d => d.DealerBusinessUnits.Any(b => account.BusinessUnitIds.Contains(b.BusinessUnitId)));
         if (role is { IsCorporate: 0, IsNationalDSM: 0 })
         {
-            if (role.IsDBM == 1)
-            {
-                dealers = dealers.Where(d => d.DbmDistrict.ZoneId == account.ZoneId);
-            }
-            else if (role.IsZoneDSM == 1)
-            {
-                dealers = dealers.Where(d => d.SalesDistrict.ZoneId == account.ZoneId);
-            }
-            else
-            {
-                dealers = dealers.Where(d => d.SalesDistrictId == account.DistrictId);
-            }
-
             districts = role is { IsDBM: 0, IsZoneDSM: 0 }
                 ? districts.Where(d => d.DistrictId == account.DistrictId)
                 : districts.Where(d => d.ZoneId == account.ZoneId);
@@ -79,13 +65,26 @@ public class UserAccountRepository(DealerEvalServerContext context, TimeProvider
     }
 
     /// <summary>
+    /// The dealers of the business units that an account of this role, zone and district may see: all for corporate and
+    /// national DSM (or no role), the DBM zone's for a DBM, the sales zone's for a zone DSM, the sales district's for a district DSM.
+    /// </summary>
+    internal static IQueryable<Dealer> VisibleDealers(DealerEvalServerContext context, EffectiveRole? role, int? zoneId, int? districtId, List<int> businessUnitIds)
+    {
+        var dealers = context.Dealers.Where(d => d.DealerBusinessUnits.Any(b => businessUnitIds.Contains(b.BusinessUnitId)));
+        return role is not { IsCorporate: 0, IsNationalDSM: 0 } ? dealers
+            : role.IsDBM == 1 ? dealers.Where(d => d.DbmDistrict.ZoneId == zoneId)
+            : role.IsZoneDSM == 1 ? dealers.Where(d => d.SalesDistrict.ZoneId == zoneId)
+            : dealers.Where(d => d.SalesDistrictId == districtId);
+    }
+
+    /// <summary>
     /// Adds or updates (found by Auth0 id or e-mail) the account of an uploaded user: names, Auth0 id, zone and district
     /// (added when missing), and its roles and business units replaced by the uploaded ones. A new account is active.
     /// </summary>
     public async Task UpsertUserAccountAsync(UpsertUserAccountModel model, CancellationToken cancellationToken)
     {
         var zoneId = await UploadMerge.ZoneIdAsync(Context, model.ZoneName, cancellationToken);
-        var districtId = await UploadMerge.DistrictIdAsync(Context, model.ZoneName, model.DistrictName, cancellationToken);
+        var districtId = await UploadMerge.DistrictIdAsync(Context, zoneId, model.DistrictName, cancellationToken);
         var email = model.EmailAddress.ToLower();
         var account = await Context.UserAccounts.AsTracking().AsSplitQuery().Include(u => u.UserAccountRoles).Include(u => u.UserAccountBusinessUnits)
             .FirstOrDefaultAsync(u => u.Auth0Id == model.Auth0Id || u.EmailAddress.ToLower() == email, cancellationToken)
@@ -98,19 +97,9 @@ public class UserAccountRepository(DealerEvalServerContext context, TimeProvider
         account.ZoneId = zoneId;
         account.DistrictId = districtId;
 
-        account.UserAccountRoles.Where(r => r.RoleId != model.RoleId).ToList().ForEach(r => account.UserAccountRoles.Remove(r));
-        if (account.UserAccountRoles.Count == 0)
-        {
-            account.UserAccountRoles.Add(new UserAccountRole { RoleId = model.RoleId });
-        }
-
-        var businessUnitIds = UploadMerge.BusinessUnitIds(model.BusinessUnits);
-        account.UserAccountBusinessUnits.Where(b => !businessUnitIds.Contains(b.BusinessUnitId)).ToList()
-            .ForEach(b => account.UserAccountBusinessUnits.Remove(b));
-        foreach (var id in businessUnitIds.Where(id => account.UserAccountBusinessUnits.All(b => b.BusinessUnitId != id)))
-        {
-            account.UserAccountBusinessUnits.Add(new UserAccountBusinessUnit { BusinessUnitId = id });
-        }
+        UploadMerge.Replace(account.UserAccountRoles, [model.RoleId], r => r.RoleId, id => new UserAccountRole { RoleId = id });
+        UploadMerge.Replace(account.UserAccountBusinessUnits, UploadMerge.BusinessUnitIds(model.BusinessUnits),
+            b => b.BusinessUnitId, id => new UserAccountBusinessUnit { BusinessUnitId = id });
 
         await Context.SaveChangesAsync(cancellationToken);
     }

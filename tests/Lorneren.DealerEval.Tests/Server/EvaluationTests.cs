@@ -110,12 +110,9 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         Assert.Contains(seed.DealerId.ToString(), detail.DealerIds.Split(','));
 
         // The photo goes through the queue to blob storage and becomes the answer's image.
-        for (var tries = 0; tries < 50 && !synced.Answers[0].AnswerImages.Any(); tries++)
-        {
-            await Task.Delay(200);
-            synced = (await ServerFactory.ReadApiResultAsync<List<EvaluationForSyncResponse>>(await client.PostAsJsonAsync("api/evaluations/sync/down",
-                new EvaluationSyncRequest()))).Data!.Single(e => e.EvaluationId == sent.EvaluationId);
-        }
+        synced = await ServerFactory.WaitForAsync(async () => (await ServerFactory.ReadApiResultAsync<List<EvaluationForSyncResponse>>(
+                await client.PostAsJsonAsync("api/evaluations/sync/down", new EvaluationSyncRequest()))).Data!.Single(e => e.EvaluationId == sent.EvaluationId),
+            e => e.Answers[0].AnswerImages.Any(), maxTries: 50);
         var image = Assert.Single(synced.Answers[0].AnswerImages);
         Assert.Equal(("sign.png", "image/png"), (image.FileName, image.ContentType));
         Assert.StartsWith("http://127.0.0.1:10000/", image.Url);
@@ -167,13 +164,8 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         var seed = await SeedAsync();
         var client = await server.SignInAsync();
         var sent = await UploadNotCompliantAsync(client, seed);
-        var dealerStatus = async () =>
-        {
-            var status = 0;
-            await server.WithDatabaseAsync(async db => status = await db.DealerDetails
-                .Where(d => d.DealerId == seed.DealerId).Select(d => d.DealerComplianceStatusId).SingleAsync());
-            return status;
-        };
+        var dealerStatus = () => server.WithDatabaseAsync(db => db.DealerDetails
+            .Where(d => d.DealerId == seed.DealerId).Select(d => d.DealerComplianceStatusId).SingleAsync());
         Assert.Equal(EvaluationStatuses.NotCompliant.Value, await dealerStatus());
 
         foreach (var (request, status) in new[] { (OverrideRequestType.Add, EvaluationStatuses.Override), (OverrideRequestType.Remove, EvaluationStatuses.NotCompliant) })

@@ -71,6 +71,24 @@ public class ServerFactory : WebApplicationFactory<Program>
         await action(scope.ServiceProvider.GetRequiredService<DealerEvalServerContext>());
     }
 
+    /// <summary>Reads from the server's database.</summary>
+    public async Task<T> WithDatabaseAsync<T>(Func<DealerEvalServerContext, Task<T>> query)
+    {
+        using var scope = Services.CreateScope();
+        return await query(scope.ServiceProvider.GetRequiredService<DealerEvalServerContext>());
+    }
+
+    /// <summary>The queue is processed in the background: reads until the condition holds, retrying every 200 ms at most maxTries times.</summary>
+    public static async Task<T> WaitForAsync<T>(Func<Task<T>> read, Func<T, bool> done, int maxTries = 100)
+    {
+        for (var tries = 0; ; tries++)
+        {
+            var value = await read();
+            if (done(value) || tries == maxTries) return value;
+            await Task.Delay(200);
+        }
+    }
+
     protected override void Dispose(bool disposing)
     {
         base.Dispose(disposing);

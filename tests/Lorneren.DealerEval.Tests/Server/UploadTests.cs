@@ -17,25 +17,10 @@ public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
     private static MultipartFormDataContent CsvUpload(string fileName, params string[] lines) =>
         new() { { new StringContent(string.Join("\r\n", lines), Encoding.UTF8, "text/csv"), "Upload", fileName } };
 
-    // The queue is processed in the background: wait (bounded) until the condition holds.
-    private static async Task<T> WaitForAsync<T>(Func<Task<T>> read, Func<T, bool> done)
-    {
-        for (var tries = 0; ; tries++)
-        {
-            var value = await read();
-            if (done(value) || tries == 100) return value;
-            await Task.Delay(200);
-        }
-    }
-
-    private async Task<List<UserAccount>> AccountsAsync(params string[] emails)
-    {
-        List<UserAccount> accounts = [];
-        await server.WithDatabaseAsync(async db => accounts = await db.UserAccounts
+    private Task<List<UserAccount>> AccountsAsync(params string[] emails) =>
+        server.WithDatabaseAsync(db => db.UserAccounts
             .Include(u => u.Zone).Include(u => u.District).Include(u => u.UserAccountRoles).Include(u => u.UserAccountBusinessUnits)
             .Where(u => emails.Contains(u.EmailAddress)).OrderBy(u => u.EmailAddress).ToListAsync());
-        return accounts;
-    }
 
     [Fact]
     public async Task DealerCsvUploadEndsWithBothDealersInTheSearch()
@@ -47,7 +32,7 @@ public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
             "Dealer No,DBA Name,Dealer Level,Sales Z/D,DBM Z/D,Business Unit,Address,City,State,Zip,Phone Number,Principal Name,Email Address,URL",
             $"1{tag},Alpha {tag},2,A1,B2,Powersports,1 Main St,Madison,WI,53703,555-0100,Ann Alpha,ann@alpha.example,https://alpha.example",
             $"2{tag},Bravo {tag},1,A2,B2,\"Powersports, Marine\",2 Main St,Madison,WI,53703,555-0101,Bob Bravo,bob@bravo.example,"));
-        var found = await WaitForAsync(async () => (await ServerFactory.ReadApiResultAsync<PagedResult<DealerViewModel>>(
+        var found = await ServerFactory.WaitForAsync(async () => (await ServerFactory.ReadApiResultAsync<PagedResult<DealerViewModel>>(
                 await client.PostAsJsonAsync("api/dealers/search", new { searchCriteria = tag, orderBy = "dealer ascending" }))).Data!,
             page => page.Items.Count() == 2);
 
@@ -81,10 +66,10 @@ public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
         (await client.PostAsync("api/user/upload", CsvUpload("users.csv", header,
             $"Dana,Sales,{emails[0]},C3,C,Sales,Powersports",
             $"Bert,Manager,{emails[1]},,D,DBM,\"Powersports, Marine\""))).EnsureSuccessStatusCode();
-        var created = await WaitForAsync(() => AccountsAsync(emails), a => a.Count == 2);
+        var created = await ServerFactory.WaitForAsync(() => AccountsAsync(emails), a => a.Count == 2);
         (await client.PostAsync("api/user/upload", CsvUpload("users.csv", header,
             $"Dana,Zone,{emails[0]},,C,Sales,Marine"))).EnsureSuccessStatusCode();
-        var updated = await WaitForAsync(() => AccountsAsync(emails[0]), a => a.Single().LastName == "Zone");
+        var updated = await ServerFactory.WaitForAsync(() => AccountsAsync(emails[0]), a => a.Single().LastName == "Zone");
 
         Assert.Equal([("Bert", Roles.DBM.Value, "D", null, "1,2"), ("Dana", Roles.DistrictDSM.Value, "C", "3", "1")],
             created.Select(u => (u.FirstName, u.UserAccountRoles.Single().RoleId, u.Zone?.ZoneName, u.District?.DistrictName,
@@ -119,14 +104,9 @@ public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
                 PhotoSmallFileName = "small.png", PhotoSmallSize = small.Length,
             },
         });
-        Dealer? stored = null;
-        stored = await WaitForAsync(async () =>
-        {
-            await server.WithDatabaseAsync(async db => stored = await db.Dealers.SingleAsync(d => d.DealerId == dealer.DealerId));
-            return stored!;
-        }, d => d.PhotoLargeUrl != "");
-        var staged = 0;
-        await server.WithDatabaseAsync(async db => staged = await db.DealerImageUploads.CountAsync());
+        var stored = await ServerFactory.WaitForAsync(
+            () => server.WithDatabaseAsync(db => db.Dealers.SingleAsync(d => d.DealerId == dealer.DealerId)), d => d.PhotoLargeUrl != "");
+        var staged = await server.WithDatabaseAsync(db => db.DealerImageUploads.CountAsync());
 
         response.EnsureSuccessStatusCode();
         using var browser = new HttpClient();  // the page loads the photo straight from Azurite, without credentials

@@ -1,6 +1,7 @@
 using Bunit;
 using Lorneren.DealerEval.Application.Common.Utilities;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
+using Lorneren.DealerEval.Tests.Application;
 using Lorneren.DealerEval.Web.Shared.Components.CustomReport;
 using Lorneren.DealerEval.Web.Shared.Components.EvaluationStatusAndTypeFilter;
 using Lorneren.DealerEval.Web.Shared.Components.EvaluationStatusAndTypeFilter.Models;
@@ -14,16 +15,11 @@ namespace Lorneren.DealerEval.Tests.WebShared;
 
 public class FilterComponentTests : BunitContext, IAsyncLifetime
 {
-    private sealed class FixedTime(DateTimeOffset now) : TimeProvider
-    {
-        public override DateTimeOffset GetUtcNow() => now;
-    }
-
     public FilterComponentTests()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddMudServices();
-        var time = new FixedTime(new DateTimeOffset(2024, 5, 15, 10, 0, 0, TimeSpan.Zero));
+        var time = new FixedClock(new DateTimeOffset(2024, 5, 15, 10, 0, 0, TimeSpan.Zero));
         Services.AddSingleton<TimeProvider>(time);
         Services.AddSingleton<IDateUtilities>(new DateUtilities(time));
         Render<MudPopoverProvider>();
