@@ -64,7 +64,7 @@ public class EvaluationUploadRepository(DealerEvalServerContext context, TimePro
                 QuestionnaireQuestionId = a.QuestionnaireQuestionId,
                 QuestionDescription = a.QuestionDescription,
                 QuestionCategory = a.QuestionCategory,
-                QuestionGroup = a.QuestionGroup,
+                QuestionGroup = a.QuestionGroup ?? "",  // a question without a group: the answer's group is non-nullable
                 EffectiveDate = a.EffectiveDate,
                 EndDate = a.EndDate,
                 NumberOfPhotos = a.NumberOfPhotos,

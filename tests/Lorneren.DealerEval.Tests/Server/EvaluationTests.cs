@@ -19,8 +19,9 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
     private const string CorporateAuth0Id = "auth0|lorneren-corporate";
 
     // Answers to the three questions below: Compliant, Not Compliant, Compliant, so the evaluation is Not Compliant.
-    private static readonly (string Category, string Group, string Description)[] Questions =
-        [("Exterior", "Signage", "Sign is lit"), ("Exterior", "Signage", "Sign is clean"), ("Interior", "Showroom", "Floor is clean")];
+    // The last has no group, as the questionnaire editor allows: its answer is sent with QuestionGroup null.
+    private static readonly (string Category, string? Group, string Description)[] Questions =
+        [("Exterior", "Signage", "Sign is lit"), ("Exterior", "Signage", "Sign is clean"), ("Interior", null, "Floor is clean")];
 
     private record Seed(int DealerId, string DealerName, Questionnaire Questionnaire);
 
@@ -127,7 +128,7 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
 
         var overview = (await ServerFactory.ReadApiResultAsync<EvaluationOverviewViewModel>(
             await client.GetAsync($"api/evaluations/{sent.EvaluationId}/overview"))).Data!;
-        Assert.Equal(["Exterior: Signage: Sign is clean, Sign is lit", "Interior: Showroom: Floor is clean"],
+        Assert.Equal(["Exterior: Signage: Sign is clean, Sign is lit", "Interior: : Floor is clean"],
             overview.QuestionCategories.SelectMany(c => c.QuestionGroups.Select(g =>
                 $"{c.Name}: {g.Name}: {string.Join(", ", g.EvaluationAnswers.Select(a => a.QuestionDescription).Order())}")));
         Assert.Equal((1, 1), (overview.QuestionCategories[0].CompliantAnswerCount, overview.QuestionCategories[0].NotCompliantAnswerCount));
