@@ -16,14 +16,14 @@ namespace Lorneren.DealerEval.Web.Corporate.Identity;
 /// <summary>
 /// What the login callback does once the identity provider has named the user (its Auth0 id): checks the account,
 /// records the login, signs in the cookie with the claims GetUserIdentity and ClaimsPrincipalExtensions read,
-/// and redirects back (or to /errors/loginfailed?errorCode= when refused).
+/// and redirects back (or to /errors/loginfailed?errorCode= when refused). The dealer app signs in the same way, with its own role rule.
 /// </summary>
 public static class AccountSignIn
 {
     public const string LoginPath = "/api/authorization/account/login";
     public const string LogoutPath = "/api/authorization/account/logout";
 
-    public static async Task<IResult> SignInAsync(HttpContext context, string? auth0Id, string? returnUrl)
+    public static async Task<IResult> SignInAsync(HttpContext context, string? auth0Id, string? returnUrl, bool dealerApp = false)
     {
         var mediator = context.RequestServices.GetRequiredService<IMediator>();
         UserAccountResponse user;
@@ -36,11 +36,11 @@ public static class AccountSignIn
             return LoginFailed(AuthenticationFailureCode.UserNotFound);
         }
 
-        var failure = Check(user);
+        var failure = Check(user, dealerApp);
         await mediator.Send(new AddUserAccountLogin.Command(new UserAccountLoginRequest
         {
             UserAccountId = user.UserAccountId,
-            UserAccountLoginTypeId = UserAccountLoginTypes.CorporateApp.Value,
+            UserAccountLoginTypeId = (dealerApp ? UserAccountLoginTypes.DealerApp : UserAccountLoginTypes.CorporateApp).Value,
             ErrorMessage = failure?.ToFriendlyErrorMessage(),
         }), context.RequestAborted);
         if (failure is not null)
@@ -52,12 +52,14 @@ public static class AccountSignIn
         return Results.Redirect(LocalUrl(context.Request, returnUrl));
     }
 
-    // Only active Lorneren Corporate users with a business unit may use the corporate site.
-    private static AuthenticationFailureCode? Check(UserAccountResponse user)
+    private static readonly string[] DealerAppRoles = [Roles.DBM.Name, Roles.NationalDSM.Name, Roles.ZoneDSM.Name, Roles.DistrictDSM.Name];
+
+    // Only active Lorneren Corporate users with a business unit may use the corporate site; the dealer app's users are the DBMs and DSMs.
+    private static AuthenticationFailureCode? Check(UserAccountResponse user, bool dealerApp)
     {
         if (!user.IsActive) return AuthenticationFailureCode.Inactive;
         if (user.Roles.Count == 0) return AuthenticationFailureCode.NoRoles;
-        if (!user.Roles.Contains(Roles.LornerenCorporate.Name)) return AuthenticationFailureCode.InvalidRoles;
+        if (dealerApp ? !user.Roles.Any(DealerAppRoles.Contains) : !user.Roles.Contains(Roles.LornerenCorporate.Name)) return AuthenticationFailureCode.InvalidRoles;
         if (user.BusinessUnits.Count == 0) return AuthenticationFailureCode.NoBusinessUnits;
         return null;
     }

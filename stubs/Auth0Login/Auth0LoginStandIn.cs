@@ -1,6 +1,7 @@
 // Stand-in for Auth0's hosted login (the OIDC challenge and callback of /api/authorization/account/login), which
 // can't be reached here. It asks for a user account's e-mail (no password), finds that account's Auth0 id as
 // Auth0 would have named it in the `sub` claim, and hands it to the server's own callback code (AccountSignIn).
+// `app=dealer` (query, kept in the form) signs in as the dealer app instead of the corporate site.
 using System.Text.Encodings.Web;
 using Lorneren.DealerEval.Application.Data.Repositories;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
@@ -14,7 +15,7 @@ public static class Auth0LoginStandIn
 {
     public static void MapAuth0LoginStandIn(this IEndpointRouteBuilder app)
     {
-        app.MapGet(AccountSignIn.LoginPath, (HttpContext context, IAntiforgery antiforgery, string? returnUrl) =>
+        app.MapGet(AccountSignIn.LoginPath, (HttpContext context, IAntiforgery antiforgery, string? returnUrl, string? app) =>
         {
             var tokens = antiforgery.GetAndStoreTokens(context);
             var html = HtmlEncoder.Default;
@@ -27,6 +28,7 @@ public static class Auth0LoginStandIn
                   <form method="post" action="{AccountSignIn.LoginPath}">
                     <input type="hidden" name="{tokens.FormFieldName}" value="{html.Encode(tokens.RequestToken!)}">
                     <input type="hidden" name="returnUrl" value="{html.Encode(returnUrl ?? "/")}">
+                    <input type="hidden" name="app" value="{html.Encode(app ?? "")}">
                     <label for="email">E-mail</label><br>
                     <input id="email" name="email" type="email" required autofocus style="width: 100%;"><br><br>
                     <button type="submit">Sign in</button>
@@ -36,14 +38,14 @@ public static class Auth0LoginStandIn
                 """, "text/html");
         }).AllowAnonymous();
 
-        app.MapPost(AccountSignIn.LoginPath, async (HttpContext context, [FromForm] string email, [FromForm] string? returnUrl,
+        app.MapPost(AccountSignIn.LoginPath, async (HttpContext context, [FromForm] string email, [FromForm] string? returnUrl, [FromForm] string? app,
             IRepository<UserAccount> userAccounts) =>
         {
             var auth0Id = await userAccounts.Items
                 .Where(u => u.EmailAddress.ToLower() == email.Trim().ToLower())
                 .Select(u => u.Auth0Id)
                 .FirstOrDefaultAsync(context.RequestAborted);
-            return await AccountSignIn.SignInAsync(context, auth0Id, returnUrl);
+            return await AccountSignIn.SignInAsync(context, auth0Id, returnUrl, app == "dealer");
         }).AllowAnonymous();
     }
 }

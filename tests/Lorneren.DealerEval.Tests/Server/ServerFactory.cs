@@ -28,12 +28,12 @@ public class ServerFactory : WebApplicationFactory<Program>
 
     /// <summary>
     /// A client signed in through the login form as the account with this e-mail, sending the X-XSRF-TOKEN header
-    /// on every request. Throws when the server refuses the login.
+    /// on every request. Throws when the server refuses the login. app "dealer" signs in as the dealer app.
     /// </summary>
-    public async Task<HttpClient> SignInAsync(string email = CorporateEmail)
+    public async Task<HttpClient> SignInAsync(string email = CorporateEmail, string app = "")
     {
         var client = CreateBrowser();
-        var response = await PostLoginAsync(client, email);
+        var response = await PostLoginAsync(client, email, app: app);
         if (response.Headers.Location?.OriginalString != "/")
         {
             throw new InvalidOperationException($"Sign-in as {email} was refused: {response.Headers.Location}");
@@ -44,12 +44,13 @@ public class ServerFactory : WebApplicationFactory<Program>
     }
 
     /// <summary>Posts the login form with its antiforgery token; the answer is the redirect the server chose.</summary>
-    public static async Task<HttpResponseMessage> PostLoginAsync(HttpClient client, string email, string returnUrl = "/") =>
+    public static async Task<HttpResponseMessage> PostLoginAsync(HttpClient client, string email, string returnUrl = "/", string app = "") =>
         await client.PostAsync("api/authorization/account/login", new FormUrlEncodedContent(new Dictionary<string, string>
         {
             ["__RequestVerificationToken"] = await GetAntiforgeryTokenAsync(client),
             ["email"] = email,
             ["returnUrl"] = returnUrl,
+            ["app"] = app,
         }));
 
     /// <summary>The antiforgery token for the client's current user: the XSRF-TOKEN cookie a GET of api/user hands out.</summary>

@@ -1,9 +1,14 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Security.Claims;
+using System.Text;
+using Lorneren.DealerEval.Application.Data;
+using Lorneren.DealerEval.Application.Features.DSMs.Models;
 using Lorneren.DealerEval.Application.Features.Identity.Models;
+using Lorneren.DealerEval.Application.Features.Questionnaires.Models;
 using Lorneren.DealerEval.Application.Identity;
 using Lorneren.DealerEval.Domain.Data.Server.Entities;
+using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Microsoft.EntityFrameworkCore;
 using Xunit;
 
@@ -70,6 +75,42 @@ public class SignInTests(ServerFactory server) : IClassFixture<ServerFactory>
         Assert.Equal($"/errors/loginfailed?errorCode={(int)expected}", response.Headers.Location?.OriginalString);
         var identity = await ServerFactory.ReadApiResultAsync<UserIdentityResponse>(await client.GetAsync("api/user"));
         Assert.False(identity.Data!.IsAuthenticated);
+    }
+
+    [Fact]
+    public async Task AnUploadedDistrictDsmSignsInAsTheDealerApp_BecomesVerifiedAndSyncsItsQuestionnaires()
+    {
+        var email = $"dana.{Guid.NewGuid():N}@lorneren.example";
+        var corporate = await server.SignInAsync();
+        (await corporate.PostAsync("api/user/upload", new MultipartFormDataContent
+        {
+            { new StringContent($"First Name,Last Name,Email,Zone/District,Zone,Type,Business Unit\r\nDana,Sales,{email},C3,C,Sales,Powersports",
+                Encoding.UTF8, "text/csv"), "Upload", "users.csv" },
+        })).EnsureSuccessStatusCode();
+        var dsm = await ServerFactory.WaitForAsync(() => server.WithDatabaseAsync(db => db.UserAccounts.FirstOrDefaultAsync(u => u.EmailAddress == email)),
+            u => u is not null);
+        var questionnaire = new Questionnaire
+        {
+            QuestionnaireName = "District", QuestionnaireTypeId = 1, Level = 1, BusinessUnitId = 1, RoleId = Roles.DistrictDSM.Value,
+            QuestionnaireStatusId = QuestionnaireStatuses.Active.Value, CreatedByUserAccountId = 1, UpdatedByUserAccountId = 1,
+        };
+        await server.WithDatabaseAsync(db => { db.Questionnaires.Add(questionnaire); return db.SaveChangesAsync(); });
+
+        var dealerApp = await server.SignInAsync(email, app: "dealer");
+
+        var listed = (await ServerFactory.ReadApiResultAsync<PagedResult<DSMViewModel>>(
+            await corporate.PostAsJsonAsync("api/dsms/search", new { dsmId = dsm!.UserAccountId }))).Data!;
+        Assert.Equal([dsm.UserAccountId], listed.Items.Select(d => d.UserAccountId));
+        var synced = (await ServerFactory.ReadApiResultAsync<List<QuestionnaireForSyncResponse>>(await dealerApp.GetAsync("api/questionnaires/sync/down"))).Data!;
+        Assert.Equal([questionnaire.QuestionnaireId], synced.Select(q => q.QuestionnaireId));
+    }
+
+    [Fact]
+    public async Task ACorporateOnlyAccountSigningInAsTheDealerAppIsRefusedWithInvalidRoles()
+    {
+        var response = await ServerFactory.PostLoginAsync(server.CreateBrowser(), ServerFactory.CorporateEmail, app: "dealer");
+
+        Assert.Equal($"/errors/loginfailed?errorCode={(int)AuthenticationFailureCode.InvalidRoles}", response.Headers.Location?.OriginalString);
     }
 
     [Fact]
