@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Security.Claims;
-using System.Text;
 using Lorneren.DealerEval.Application.Data;
 using Lorneren.DealerEval.Application.Features.DSMs.Models;
 using Lorneren.DealerEval.Application.Features.Identity.Models;
@@ -82,11 +81,8 @@ public class SignInTests(ServerFactory server) : IClassFixture<ServerFactory>
     {
         var email = $"dana.{Guid.NewGuid():N}@lorneren.example";
         var corporate = await server.SignInAsync();
-        (await corporate.PostAsync("api/user/upload", new MultipartFormDataContent
-        {
-            { new StringContent($"First Name,Last Name,Email,Zone/District,Zone,Type,Business Unit\r\nDana,Sales,{email},C3,C,Sales,Powersports",
-                Encoding.UTF8, "text/csv"), "Upload", "users.csv" },
-        })).EnsureSuccessStatusCode();
+        (await corporate.PostAsync("api/user/upload", UploadTests.CsvUpload("users.csv",
+            "First Name,Last Name,Email,Zone/District,Zone,Type,Business Unit", $"Dana,Sales,{email},C3,C,Sales,Powersports"))).EnsureSuccessStatusCode();
         var dsm = await ServerFactory.WaitForAsync(() => server.WithDatabaseAsync(db => db.UserAccounts.FirstOrDefaultAsync(u => u.EmailAddress == email)),
             u => u is not null);
         var questionnaire = new Questionnaire

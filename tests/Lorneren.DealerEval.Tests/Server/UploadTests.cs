@@ -14,7 +14,7 @@ namespace Lorneren.DealerEval.Tests.Server;
 /// Azurite must listen on 127.0.0.1:10000 (.ci/run starts it; locally tools/azurite.sh).</summary>
 public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
 {
-    private static MultipartFormDataContent CsvUpload(string fileName, params string[] lines) =>
+    internal static MultipartFormDataContent CsvUpload(string fileName, params string[] lines) =>
         new() { { new StringContent(string.Join("\r\n", lines), Encoding.UTF8, "text/csv"), "Upload", fileName } };
 
     private Task<List<UserAccount>> AccountsAsync(params string[] emails) =>
