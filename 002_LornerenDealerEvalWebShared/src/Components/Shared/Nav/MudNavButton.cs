@@ -12,6 +12,7 @@ namespace Lorneren.DealerEval.Web.Shared.Components
         private bool _isActive;
         private string? _hrefAbsolute;
         private string? _class;
+        private string? _appliedClass;
 
         [Parameter]
         public string? ActiveClass { get; set; }
@@ -35,20 +36,21 @@ namespace Lorneren.DealerEval.Web.Shared.Components
             _isActive = ShouldMatch(NavigationManager.Uri);
 
             // Store the new class
-            _class = Class;
+            if (Class != _appliedClass) _class = Class;
 
             // Update CssClass with active class if necessary
             UpdateCssClass();
         }
 
-        public void Dispose()
+        protected override void Dispose(bool disposing)
         {
+            base.Dispose(disposing);
             NavigationManager.LocationChanged -= OnLocationChanged;
         }
 
         private void UpdateCssClass()
         {
-            Class = _isActive ? CombineWithSpace(_class, ActiveClass ?? DefaultActiveClass) : _class;
+            Class = _appliedClass = _isActive ? CombineWithSpace(_class, ActiveClass ?? DefaultActiveClass) : _class;
         }
 
         private void OnLocationChanged(object? sender, LocationChangedEventArgs args)
