@@ -394,7 +394,7 @@ public partial class Index : ComponentBase
             __builder2.AddComponentParameter(109, "Square", (object)true);
             __builder2.AddComponentParameter(110, "Class", (object)"p-0");
             __builder2.AddAttribute(111, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) => {
-                __builder3.OpenComponent<Shared.Components.ErrorList>(112);
+                __builder3.OpenComponent<ErrorList>(112);
                 __builder3.AddComponentParameter(113, "Errors", (object)_errors);
                 __builder3.CloseComponent();
             }

@@ -12,6 +12,7 @@ using Lorneren.DealerEval.Application.Features.Zones.Models;
 using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
+using Lorneren.DealerEval.Web.Shared.Components;
 using Lorneren.DealerEval.Web.Corporate.Client.State;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

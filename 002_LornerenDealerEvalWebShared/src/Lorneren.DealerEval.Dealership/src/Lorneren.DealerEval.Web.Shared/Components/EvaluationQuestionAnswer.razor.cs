@@ -173,9 +173,9 @@ public class EvaluationQuestionAnswer : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenElement(0, "ErrorList");
+        builder.OpenComponent<ErrorList>(0);
         builder.AddAttribute(1, "Errors", _errors);
-        builder.CloseElement();
+        builder.CloseComponent();
 
         builder.OpenComponent<MudGrid>(2);
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(grid =>

@@ -8,6 +8,7 @@ using Lorneren.DealerEval.Web.Corporate.Client.Services;
 using Lorneren.DealerEval.Web.Corporate.Client.Services.Interfaces;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared;
 using Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
+using Lorneren.DealerEval.Web.Shared.Components;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

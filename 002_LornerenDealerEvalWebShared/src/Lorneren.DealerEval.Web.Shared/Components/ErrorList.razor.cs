@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
-using Fluxor;
 using MudBlazor;
 using System.Net.Http.Json;
 
-namespace Lorneren.DealerEval.Web.Corporate.Client.Shared.Components;
+namespace Lorneren.DealerEval.Web.Shared.Components;
 
 public class ErrorList : ComponentBase
 {
@@ -16,10 +14,8 @@ public class ErrorList : ComponentBase
     [Inject] NavigationManager NavigationManager { get; set; }
     [Inject] ISnackbar Snackbar { get; set; } = null!;
     [Inject] IJSRuntime JSRuntime { get; set; } = null!;
-    [Inject] IDispatcher Dispatcher { get; set; } = null!;
     [Inject] IDialogService DialogService { get; set; } = null!;
     [Inject] HttpClient HttpClient { get; set; }
-    [Inject] AuthenticationStateProvider AuthState { get; set; } = null!;
 
     [Parameter] 
     public IEnumerable<string> Errors { get; set; }
