@@ -22,9 +22,9 @@ namespace Lorneren.DealerEval.Web.Shared.Components
         {
             __builder.OpenComponent<global::MudBlazor.MudDialog>(0);
             __builder.AddAttribute(1, "DialogContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-                __builder2.OpenElement(2, "ErrorList");
-                __builder2.AddAttribute(3, "Errors", _errors);
-                __builder2.CloseElement();
+                __builder2.OpenComponent<ErrorList>(2);
+                __builder2.AddComponentParameter(3, "Errors", _errors);
+                __builder2.CloseComponent();
                 __builder2.AddMarkupContent(4, "\r\n        ");
                 __builder2.OpenComponent<global::MudBlazor.MudTextField<global::System.String>>(5);
                 __builder2.AddComponentParameter(6, "Label", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(RequestType == OverrideRequestType.Add ? AddOverrideReason : RemoveOverrideReason));
