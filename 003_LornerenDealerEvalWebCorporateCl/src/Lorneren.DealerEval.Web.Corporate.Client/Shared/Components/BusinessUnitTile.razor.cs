@@ -73,7 +73,7 @@ public class BusinessUnitTile : ComponentBase
 
     private void OnClick()
     {
-        if (Disabled)
+        if (!_isEnabled)
             return;
             
         Dispatcher.Dispatch(new AppStateActions.SetBusinessUnit(BusinessUnit));
