@@ -299,6 +299,8 @@ public partial class Edit
             {
                 item.Name = arg.ToName;
             }
+
+            await LoadQuestionnaire();
             
             return;
         }
@@ -332,6 +334,8 @@ public partial class Edit
             {
                 item.Name = arg.ToName;
             }
+
+            await LoadQuestionnaire();
             
             return;
         }
