@@ -25,7 +25,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Shared
         [Inject] private HttpClient HttpClient { get; set; }
         [Inject] private AuthenticationStateProvider AuthState { get; set; }
 
-        private bool _isDrawerOpen = true;
+        private bool _isDrawerOpen = false;
         private ErrorBoundary _errorBoundary;
 
         private void DrawerToggle()
@@ -61,6 +61,21 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Shared
                 container.AddAttribute(12, "ChildContent", (RenderFragment)(layout =>
                 {
                     RenderAppBar(layout);
+                    layout.OpenComponent<MudDrawer>(86);
+                    layout.AddComponentParameter(87, "Open", _isDrawerOpen);
+                    layout.AddComponentParameter(88, "OpenChanged", EventCallback.Factory.Create<bool>(this, open => _isDrawerOpen = open));
+                    layout.AddComponentParameter(89, "Variant", DrawerVariant.Temporary);
+                    layout.AddAttribute(90, "ChildContent", (RenderFragment)(drawer =>
+                    {
+                        drawer.OpenComponent<AuthorizeView>(91);
+                        drawer.AddAttribute(92, "Authorized", (RenderFragment<AuthenticationState>)(context => authorized =>
+                        {
+                            authorized.OpenComponent<AccessControl>(93);
+                            authorized.CloseComponent();
+                        }));
+                        drawer.CloseComponent();
+                    }));
+                    layout.CloseComponent();
                     layout.AddMarkupContent(52, "\r\n        ");
                     RenderMainContent(layout);
                 }));
