@@ -89,6 +89,8 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Questionnaires.Componen
         {
             Question.QuestionCategory = _original.QuestionCategory;
             Question.QuestionGroup = _original.QuestionGroup;
+            Question.CategoryName = _original.CategoryName;
+            Question.GroupName = _original.GroupName;
             Question.QuestionDescription = _original.QuestionDescription;
             Question.IsRequired = _original.IsRequired;
             Question.IsPhotoRequired = _original.IsPhotoRequired;
