@@ -107,6 +107,7 @@ public partial class CustomReportDealerDrillDownPicker
             _tooManyResults = true;
             _availableDealers = Array.Empty<DealerViewModel>();
             _selectedDealers = Array.Empty<DealerViewModel>();
+            await SelectedDealersChanged.InvokeAsync(_selectedDealers);
             StateHasChanged();
             return;
         }
@@ -116,6 +117,7 @@ public partial class CustomReportDealerDrillDownPicker
         _selectedDealers = _selectedDealers.Intersect(_availableDealers)
                                            .OrderBy(x => x.DealerName)
                                            .ToList();
+        await SelectedDealersChanged.InvokeAsync(_selectedDealers);
 
         StateHasChanged();
     }
