@@ -48,6 +48,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Users
         private async Task OnFilesUploaded(MultipartFormDataContent content)
         {
             _showSuccessMessage = false;
+            _errors = null;
 
             var result = await UserService.UploadUsersAsync(content);
 
