@@ -43,6 +43,7 @@ public class Upload : ComponentBase
     private async Task OnFilesUploaded(MultipartFormDataContent content)
     {
         _showSuccessMessage = false;
+        _errors = null;
 
         // Upload the files.
         ApiResult apiResult = await DealerService.UploadDealersAsync(content);
