@@ -82,9 +82,9 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         UploadAsync(client, seed, DateTime.UtcNow, EvaluationTypes.DSM,
             [EvaluationStatuses.Compliant, EvaluationStatuses.NotCompliant, EvaluationStatuses.Compliant], photo);
 
-    private static async Task<List<EvaluationViewModel>> SearchAsync(HttpClient client, int dealerId) =>
+    private static async Task<List<EvaluationViewModel>> SearchAsync(HttpClient client, int dealerId, int[]? salesStatusIds = null) =>
         (await ServerFactory.ReadApiResultAsync<PagedResult<EvaluationViewModel>>(await client.PostAsJsonAsync("api/evaluations/search",
-            new { orderBy = "evaldate descending", filters = new { dealerIds = new[] { dealerId } } }))).Data!.Items.ToList();
+            new { orderBy = "evaldate descending", filters = new { dealerIds = new[] { dealerId }, salesStatusIds = salesStatusIds ?? [] } }))).Data!.Items.ToList();
 
     private static async Task<string> ReadCsvAsync(HttpResponseMessage response) =>
         Encoding.UTF8.GetString((await ServerFactory.ReadApiResultAsync<byte[]>(response)).Data!);
@@ -176,6 +176,19 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
             Assert.Equal(status.Value, Assert.Single(await SearchAsync(client, seed.DealerId)).EvaluationStatusId);
             Assert.Equal(status.Value, await dealerStatus());
         }
+    }
+
+    [Fact]
+    public async Task AStatusFilterOfTheDsmEvaluationsLeavesTheDbmEvaluationsUnfiltered()
+    {
+        var seed = await SeedAsync();
+        var client = await server.SignInAsync();
+        await UploadNotCompliantAsync(client, seed);
+        var dbm = await UploadAsync(client, seed, DateTime.UtcNow, EvaluationTypes.DBM, []);
+
+        var found = await SearchAsync(client, seed.DealerId, salesStatusIds: [EvaluationStatuses.Compliant.Value]);
+
+        Assert.Equal(dbm.EvaluationId, Assert.Single(found).Id);
     }
 
     [Fact]

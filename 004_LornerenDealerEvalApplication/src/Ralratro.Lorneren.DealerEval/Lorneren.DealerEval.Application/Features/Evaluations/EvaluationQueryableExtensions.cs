@@ -56,9 +56,14 @@ public static class EvaluationQueryableExtensions
     {        
         query = query.BaseFilterQuery(filters);
 
-        if (filters.SalesStatusIds.Any() || filters.DbmStatusIds.Any())
+        if (filters.SalesStatusIds.Any())
         {
-            query = query.Where(e => (e.EvaluationType.EvaluationTypeId == EvaluationTypes.DBM.Value && filters.DbmStatusIds.Contains(e.EvaluationStatusId)) || (e.EvaluationType.EvaluationTypeId == EvaluationTypes.DSM.Value && filters.SalesStatusIds.Contains(e.EvaluationStatusId)));
+            query = query.Where(e => (e.EvaluationType.EvaluationTypeId != EvaluationTypes.DSM.Value) || filters.SalesStatusIds.Contains(e.EvaluationStatusId));
+        }
+
+        if (filters.DbmStatusIds.Any())
+        {
+            query = query.Where(e => (e.EvaluationType.EvaluationTypeId != EvaluationTypes.DBM.Value) || filters.DbmStatusIds.Contains(e.EvaluationStatusId));
         }
 
         return query;
