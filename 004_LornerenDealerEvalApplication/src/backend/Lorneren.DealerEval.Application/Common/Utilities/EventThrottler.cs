@@ -18,7 +18,7 @@ public static class EventThrottler
                 {
                     await action();
                 }
-            });
+            }).Unwrap();
         };
     }
 }
