@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Lorneren.DealerEval.Tests.Server;
 
-/// <summary>Dealers, DSMs and DBMs (J2, J5, J6) and the dealer app's dealer sync down (J15).</summary>
+/// <summary>Dealers, DSMs and DBMs and the dealer app's dealer sync down.</summary>
 public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
 {
     /// <summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Lorneren.DealerEval.Tests.Server;
 
-/// <summary>Uploads (J3 dealer CSV, J4 user CSV, dealer photo): upload → Azurite blob / staging rows → queue → processing.
+/// <summary>Uploads (dealer CSV, user CSV, dealer photo): upload → Azurite blob / staging rows → queue → processing.
 /// Azurite must listen on 127.0.0.1:10000 (.ci/run starts it; locally tools/azurite.sh).</summary>
 public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
 {
