@@ -1,6 +1,7 @@
 using Lorneren.DealerEval.Domain.Data.Dealer;
 using Lorneren.DealerEval.Domain.Data.Dealer.Entities;
 using Lorneren.DealerEval.Domain.Data.Server;
+using Lorneren.DealerEval.Domain.Data.Server.Enums;
 using Questionnaire = Lorneren.DealerEval.Domain.Data.Server.Entities.Questionnaire;
 using Microsoft.EntityFrameworkCore;
 using Xunit;
@@ -30,8 +31,8 @@ public class DbContextTests : IDisposable
                 EvaluationId = evaluationId,
                 DealerId = 7,
                 QuestionnaireName = "Compliance",
-                QuestionnaireTypeId = 2,
-                Answers = [new EvaluationAnswer { QuestionDescription = "Sign lit?", Notes = null, EvaluationStatusId = 3, SortOrder = 1 }],
+                QuestionnaireTypeId = QuestionnaireTypes.SpecialProject,
+                Answers = [new EvaluationAnswer { QuestionDescription = "Sign lit?", Notes = null, EvaluationStatusId = EvaluationStatuses.NotCompliant, SortOrder = 1 }],
                 EvaluationHistories = []
             });
             context.SaveChanges();

@@ -44,20 +44,22 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
             FirstName = name, LastName = tag, EmailAddress = $"{name}.{tag}@lorneren.example", Auth0Id = $"auth0|{name}{tag}",
             IsActive = true, IsVerified = true, Zone = zone, District = roleId == Roles.DistrictDSM ? d1 : null,
             UserAccountRoles = [new UserAccountRole { RoleId = roleId }],
-            UserAccountBusinessUnits = [new UserAccountBusinessUnit { BusinessUnitId = 1 }, new UserAccountBusinessUnit { BusinessUnitId = 2 }],
+            UserAccountBusinessUnits = [new UserAccountBusinessUnit { BusinessUnitId = BusinessUnits.Powersports }, new UserAccountBusinessUnit { BusinessUnitId = BusinessUnits.Marine }],
         };
         var dsm = NewUser("Dana", Roles.DistrictDSM);
         var dbm = NewUser("Bert", Roles.DBM);
         var zoneDsm = NewUser("Zed", Roles.ZoneDSM);
         var questionnaire = new Questionnaire
         {
-            QuestionnaireId = Guid.NewGuid(), QuestionnaireName = "Q", Level = 2, BusinessUnitId = 1, RoleId = 5, QuestionnaireStatusId = 1,
+            QuestionnaireId = Guid.NewGuid(), QuestionnaireName = "Q", Level = 2, BusinessUnitId = BusinessUnits.Powersports, RoleId = Roles.DistrictDSM,
+            QuestionnaireStatusId = QuestionnaireStatuses.Active,
             CreatedByUserAccountId = 1, UpdatedByUserAccountId = 1,
         };
         Evaluation NewEvaluation(Dealer dealer, EvaluationTypes type, DateTime completed, params EvaluationStatuses[] statuses) => new()
         {
             EvaluationId = Guid.NewGuid(), EvaluationTypeId = type, Dealer = dealer, Questionnaire = questionnaire, QuestionnaireName = "Q",
-            QuestionnaireLevel = 2, QuestionnaireBusinessUnitId = 1, QuestionnaireRoleId = 5, QuestionnaireTypeId = 1,
+            QuestionnaireLevel = 2, QuestionnaireBusinessUnitId = BusinessUnits.Powersports, QuestionnaireRoleId = Roles.DistrictDSM,
+            QuestionnaireTypeId = QuestionnaireTypes.Compliance,
             CreatedDateUtc = completed, CreatedByUserAccountId = 1, CompletedDateUtc = completed, CompletedByUserAccountId = 1,
             EvaluationStatusHistories = statuses.Select((s, i) => new EvaluationStatusHistory
                 { EvaluationStatusId = s, CreatedByUserAccountId = 1, CreatedDateUtc = completed.AddDays(i) }).ToList(),
@@ -66,7 +68,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         await server.WithDatabaseAsync(db =>
         {
             db.AddRange(alpha, bravo, charlie, dsm, dbm, zoneDsm);
-            db.UserAccountLogins.Add(new UserAccountLogin { UserAccount = dsm, Timestamp = new DateTime(2025, 2, 3), UserAccountLoginTypeId = 1, WasSuccessful = true });
+            db.UserAccountLogins.Add(new UserAccountLogin { UserAccount = dsm, Timestamp = new DateTime(2025, 2, 3), UserAccountLoginTypeId = UserAccountLoginTypes.CorporateApp, WasSuccessful = true });
             db.Evaluations.AddRange(
                 NewEvaluation(alpha, EvaluationTypes.DSM, new DateTime(2024, 6, 1), EvaluationStatuses.NotCompliant),
                 NewEvaluation(alpha, EvaluationTypes.DSM, new DateTime(2025, 1, 15), EvaluationStatuses.InProcess, EvaluationStatuses.Compliant),

@@ -33,7 +33,7 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         var dealer = new Dealer
         {
             DealerName = name, DealerNumber = "D1", Level = 1, Address = "1 Main St", City = "Duluth", State = "MN", PostalCode = "55802",
-            PhotoLargeUrl = "", SalesDistrict = district, DbmDistrict = district, DealerBusinessUnits = [new DealerBusinessUnit { BusinessUnitId = 1 }],
+            PhotoLargeUrl = "", SalesDistrict = district, DbmDistrict = district, DealerBusinessUnits = [new DealerBusinessUnit { BusinessUnitId = BusinessUnits.Powersports.Value }],
         };
         Questionnaire questionnaire = null!;
         await server.WithDatabaseAsync(async db =>
@@ -41,12 +41,13 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
             var userId = await db.UserAccounts.Where(u => u.Auth0Id == CorporateAuth0Id).Select(u => u.UserAccountId).SingleAsync();
             questionnaire = new Questionnaire
             {
-                QuestionnaireName = "Compliance", QuestionnaireTypeId = 1, Level = 1, BusinessUnitId = 1, RoleId = 5, QuestionnaireStatusId = 1,
+                QuestionnaireName = "Compliance", QuestionnaireTypeId = QuestionnaireTypes.Compliance.Value, Level = 1,
+                BusinessUnitId = BusinessUnits.Powersports.Value, RoleId = Roles.DistrictDSM.Value, QuestionnaireStatusId = QuestionnaireStatuses.Active.Value,
                 CreatedByUserAccountId = userId, UpdatedByUserAccountId = userId,
                 QuestionnaireQuestions = Questions.Select((q, i) => new QuestionnaireQuestion
                 {
-                    QuestionCategory = q.Category, QuestionGroup = q.Group, QuestionDescription = q.Description, FulfillmentTypeId = 1,
-                    QuestionStatusId = 1, SortOrder = i + 1, CreatedByUserAccountId = userId, UpdatedByUserAccountId = userId,
+                    QuestionCategory = q.Category, QuestionGroup = q.Group, QuestionDescription = q.Description, FulfillmentTypeId = FulfillmentTypes.Annual.Value,
+                    QuestionStatusId = QuestionStatuses.Active.Value, SortOrder = i + 1, CreatedByUserAccountId = userId, UpdatedByUserAccountId = userId,
                 }).ToList(),
             };
             db.AddRange(dealer, questionnaire);
@@ -63,12 +64,13 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         var evaluation = new DealerApp.Evaluation
         {
             EvaluationTypeId = type.Value, DealerId = seed.DealerId, QuestionnaireId = seed.Questionnaire.QuestionnaireId,
-            QuestionnaireName = "Compliance", QuestionnaireLevel = 1, QuestionnaireBusinessUnitId = 1, QuestionnaireRoleId = 5, QuestionnaireTypeId = 1,
+            QuestionnaireName = "Compliance", QuestionnaireLevel = 1, QuestionnaireBusinessUnitId = BusinessUnits.Powersports.Value,
+            QuestionnaireRoleId = Roles.DistrictDSM.Value, QuestionnaireTypeId = QuestionnaireTypes.Compliance.Value,
             CreatedDateUtc = completed, CompletedDateUtc = completed, CreatedByAuth0Id = CorporateAuth0Id,
             Answers = questions.Select((q, i) => new DealerApp.EvaluationAnswer
             {
                 QuestionnaireQuestionId = q.QuestionnaireQuestionId, QuestionCategory = q.QuestionCategory, QuestionGroup = q.QuestionGroup,
-                QuestionDescription = q.QuestionDescription, FulfillmentTypeId = 1, SortOrder = q.SortOrder, Notes = $"Note {i + 1}",
+                QuestionDescription = q.QuestionDescription, FulfillmentTypeId = FulfillmentTypes.Annual.Value, SortOrder = q.SortOrder, Notes = $"Note {i + 1}",
                 EvaluationStatusId = statuses.Length > i ? statuses[i].Value : EvaluationStatuses.Compliant.Value,
                 Photo1Id = Guid.NewGuid(), Photo1Content = i == 0 ? photo : null, Photo1ContentType = "image/png", Photo1FileName = "sign.png", Photo1Size = 8,
             }).ToList(),

@@ -87,7 +87,8 @@ public class SignInTests(ServerFactory server) : IClassFixture<ServerFactory>
             u => u is not null);
         var questionnaire = new Questionnaire
         {
-            QuestionnaireName = "District", QuestionnaireTypeId = 1, Level = 1, BusinessUnitId = 1, RoleId = Roles.DistrictDSM.Value,
+            QuestionnaireName = "District", QuestionnaireTypeId = QuestionnaireTypes.Compliance.Value, Level = 1,
+            BusinessUnitId = BusinessUnits.Powersports.Value, RoleId = Roles.DistrictDSM.Value,
             QuestionnaireStatusId = QuestionnaireStatuses.Active.Value, CreatedByUserAccountId = 1, UpdatedByUserAccountId = 1,
         };
         await server.WithDatabaseAsync(db => { db.Questionnaires.Add(questionnaire); return db.SaveChangesAsync(); });
