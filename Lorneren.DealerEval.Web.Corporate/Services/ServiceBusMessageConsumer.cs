@@ -35,7 +35,7 @@ public class ServiceBusMessageConsumer(
                 };
 
                 using var scope = scopeFactory.CreateScope();
-                await scope.ServiceProvider.GetRequiredService<ISender>().Send((object)command, stoppingToken);
+                await scope.ServiceProvider.GetRequiredService<ISender>().Send(command, stoppingToken);
             }
             catch (Exception exception) when (!stoppingToken.IsCancellationRequested)
             {
