@@ -25,7 +25,7 @@ builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddSerilog(logger => logger.ReadFrom.Configuration(builder.Configuration).WriteTo.Console());
 
-// Application layer (folder 004). AddCustomAzureAppConfiguration is not called: there is no Azure here.
+// Application layer. AddCustomAzureAppConfiguration is not called: there is no Azure here.
 builder.Services.AddApplicationLayer(builder.Configuration);
 builder.Services.AddLornerenDealerEvalApplication();
 builder.Services.AddHttpContextAccessor();

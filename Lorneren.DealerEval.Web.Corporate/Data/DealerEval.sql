@@ -4,7 +4,7 @@
 -- sysutcdatetime() is registered on every connection (Data/SqliteFunctionsInterceptor.cs).
 -- Each area keeps its views in its own section below.
 
--- == Lookup rows (the SmartEnums in 001 Data/Server/Enums) ==
+-- == Lookup rows (the SmartEnums in Lorneren.DealerEval.Domain/Data/Server/Enums) ==
 
 INSERT INTO Role (RoleId, RoleName) VALUES
     (1, 'Lorneren Corporate'), (2, 'DBM'), (3, 'National DSM'), (4, 'Zone DSM'), (5, 'District DSM');

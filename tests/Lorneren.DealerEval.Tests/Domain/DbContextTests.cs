@@ -41,11 +41,11 @@ public class DbContextTests : IDisposable
         using (var context = NewClientContext())
         {
             var evaluation = context.Evaluations.Single(e => e.EvaluationId == evaluationId);
-            Assert.Equal(2, evaluation.QuestionnaireTypeId);
+            Assert.Equal(QuestionnaireTypes.SpecialProject.Value, evaluation.QuestionnaireTypeId);
             var answer = Assert.Single(evaluation.Answers);
             Assert.Equal("Sign lit?", answer.QuestionDescription);
             Assert.Null(answer.Notes);
-            Assert.Equal(3, answer.EvaluationStatusId);
+            Assert.Equal(EvaluationStatuses.NotCompliant.Value, answer.EvaluationStatusId);
         }
     }
 

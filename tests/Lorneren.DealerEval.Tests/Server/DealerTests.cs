@@ -35,10 +35,10 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
             PostalCode = "53703", PhotoLargeUrl = "", SalesDistrict = district, DbmDistrict = district,
             DealerBusinessUnits = businessUnitIds.Select(id => new DealerBusinessUnit { BusinessUnitId = id }).ToList(),
         };
-        var alpha = NewDealer("Alpha", d1, 1, 2);
-        var bravo = NewDealer("Bravo", d1, 1);
+        var alpha = NewDealer("Alpha", d1, BusinessUnits.Powersports, BusinessUnits.Marine);
+        var bravo = NewDealer("Bravo", d1, BusinessUnits.Powersports);
         bravo.PhotoSmallContent = "aGVsbG8=";
-        var charlie = NewDealer("Charlie", zone.Districts.Last(), 3);
+        var charlie = NewDealer("Charlie", zone.Districts.Last(), BusinessUnits.PowerEquipment);
         UserAccount NewUser(string name, int roleId) => new()
         {
             FirstName = name, LastName = tag, EmailAddress = $"{name}.{tag}@lorneren.example", Auth0Id = $"auth0|{name}{tag}",
@@ -97,7 +97,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         var client = await server.SignInAsync();
 
         var found = await PostSearchAsync<DealerViewModel>(client, "api/dealers/search",
-            new { searchCriteria = ("Alpha " + seed.Tag).ToUpperInvariant(), businessUnitIds = new[] { 1 }, orderBy = "dealer ascending", pageStart = 0, pageSize = 10 });
+            new { searchCriteria = ("Alpha " + seed.Tag).ToUpperInvariant(), businessUnitIds = new[] { BusinessUnits.Powersports.Value }, orderBy = "dealer ascending", pageStart = 0, pageSize = 10 });
         var dealer = (await ServerFactory.ReadApiResultAsync<DealerViewModel>(await client.GetAsync($"api/dealers/{seed.AlphaId}"))).Data!;
         var csv = await ReadCsvLinesAsync(await client.GetAsync("api/dealers/export/csv"));
 
@@ -151,7 +151,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         var client = await server.SignInAsync();
 
         var all = Assert.Single((await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dsmId = seed.DsmId })).Items);
-        var marine = Assert.Single((await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dsmId = seed.DsmId, businessUnitId = 2 })).Items);
+        var marine = Assert.Single((await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dsmId = seed.DsmId, businessUnitId = BusinessUnits.Marine.Value })).Items);
         var csv = await ReadCsvLinesAsync(await client.GetAsync("api/dsms/export/csv"));
         var byDealer = await PostSearchAsync<DSMViewModel>(client, "api/dsms/search", new { dealerId = seed.CharlieId });
 
@@ -170,7 +170,7 @@ public class DealerTests(ServerFactory server) : IClassFixture<ServerFactory>
         var client = await server.SignInAsync();
 
         var dbm = Assert.Single((await PostSearchAsync<DBMViewModel>(client, "api/dbms/search", new { dbmId = seed.DbmId })).Items);
-        var csv = await ReadCsvLinesAsync(await client.PostAsJsonAsync("api/dbms/dealers/export/csv", new { zoneId = seed.ZoneId, businessUnitIds = new[] { 1, 2 } }));
+        var csv = await ReadCsvLinesAsync(await client.PostAsJsonAsync("api/dbms/dealers/export/csv", new { zoneId = seed.ZoneId, businessUnitIds = new[] { BusinessUnits.Powersports.Value, BusinessUnits.Marine.Value } }));
 
         Assert.Equal((seed.ZoneName, 2, 0, 1, 1, null), (dbm.Zone.Name, dbm.TotalDealers, dbm.Compliant, dbm.NotCompliant, dbm.NoRecord, dbm.LastLoginDateUtc));
         Assert.Equal(

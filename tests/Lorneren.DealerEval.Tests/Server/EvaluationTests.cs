@@ -233,7 +233,7 @@ public class EvaluationTests(ServerFactory server) : IClassFixture<ServerFactory
         await UploadAsync(client, seed, march, EvaluationTypes.DBM, [EvaluationStatuses.NotCompliant]);
 
         var summary = (await ServerFactory.ReadApiResultAsync<PagedResult<EvaluationSummaryReportViewModel>>(await client.PostAsJsonAsync(
-            "api/reports/summary", new { businessUnitId = 1, fromDate = new DateTime(2023, 3, 1), toDate = new DateTime(2023, 3, 31) }))).Data!;
+            "api/reports/summary", new { businessUnitId = BusinessUnits.Powersports.Value, fromDate = new DateTime(2023, 3, 1), toDate = new DateTime(2023, 3, 31) }))).Data!;
         var month = Assert.Single(summary.Items);
         Assert.Equal((2023, 3, 1, 1, 1, 1), (month.Year, month.Month, month.DSMs, month.DBMs, month.Compliant, month.NotCompliant));
 

@@ -76,7 +76,7 @@ public class UploadTests(ServerFactory server) : IClassFixture<ServerFactory>
                 string.Join(",", u.UserAccountBusinessUnits.Select(b => b.BusinessUnitId).Order()))));
         Assert.All(created, u => Assert.StartsWith("auth0|", u.Auth0Id));
         var dana = Assert.Single(updated);
-        Assert.Equal((created[1].UserAccountId, Roles.ZoneDSM.Value, "C", (int?)null, 2),
+        Assert.Equal((created[1].UserAccountId, Roles.ZoneDSM.Value, "C", (int?)null, BusinessUnits.Marine.Value),
             (dana.UserAccountId, dana.UserAccountRoles.Single().RoleId, dana.Zone?.ZoneName, dana.DistrictId, dana.UserAccountBusinessUnits.Single().BusinessUnitId));
     }
 
