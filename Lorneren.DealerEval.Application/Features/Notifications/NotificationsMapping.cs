@@ -61,9 +61,9 @@ namespace Lorneren.DealerEval.Application.Features.Notifications
 					var notificationDistricts = notification.NotificationDistricts.ToList();
 
 					notificationDistricts.RemoveAll(d => !request.DistrictIds.Contains(d.DistrictId));
-					foreach (int rId in request.DistrictIds.Where(rId => !notificationDistricts.Any(d => d.DistrictId == rId)))
+					foreach (int dId in request.DistrictIds.Where(dId => !notificationDistricts.Any(d => d.DistrictId == dId)))
 					{
-						notificationDistricts.Add(new NotificationDistrict { DistrictId = rId, NotificationId = notification.NotificationId });
+						notificationDistricts.Add(new NotificationDistrict { DistrictId = dId, NotificationId = notification.NotificationId });
 					}
 					return notificationDistricts;
 				}));

@@ -50,7 +50,7 @@ public class DealerViewModel : ISortOn<DealerList>
 
     public override bool Equals(object? obj)
     {
-        return obj is DealerViewModel evaluation && evaluation.DealerId == DealerId;
+        return obj is DealerViewModel dealer && dealer.DealerId == DealerId;
     }
 
     public override int GetHashCode()

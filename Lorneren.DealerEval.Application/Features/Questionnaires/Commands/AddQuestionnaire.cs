@@ -18,11 +18,11 @@ public static class AddQuestionnaire
         {
             if (request.Request.QuestionnaireStatusId == QuestionnaireStatuses.Active)
             {
-                var nameExists = await repo.Items
+                var conflictExists = await repo.Items
                     .Where(x => x.QuestionnaireTypeId == request.Request.QuestionnaireTypeId && x.Level == request.Request.Level && x.RoleId == request.Request.RoleId && x.BusinessUnitId == request.Request.BusinessUnitId && x.QuestionnaireStatusId == QuestionnaireStatuses.Active.Value)
                     .AnyAsync(cancellationToken);
                 
-                if (nameExists is true && request.Request.Force is false) return new AddQuestionnaireResponse { IsConflict = true };
+                if (conflictExists is true && request.Request.Force is false) return new AddQuestionnaireResponse { IsConflict = true };
             }
 
             if (request.Request.Force)
