@@ -16,7 +16,7 @@ public static class ServiceCollectionExtensions
 {
     public static void AddApplicationLayer(this IServiceCollection services, IConfiguration configuration)
     {
-        var auth0Config = services.AddConfiguration<Auth0Configuration>(configuration, "Auth0:ManagementApi");
+        var auth0Config = services.AddConfiguration<Auth0Configuration>(configuration, Auth0Configuration.SectionName);
         services.AddSingleton(TimeProvider.System);
 
         // AutoMapper

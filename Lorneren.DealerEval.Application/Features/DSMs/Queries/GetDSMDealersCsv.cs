@@ -46,9 +46,8 @@ public class GetDSMDealersCsv
                 query.SalesDistrictIds = new(1) { request.DistrictId!.Value };
             }
 
-            var res = await _mediator.Send(query, cancellationToken);
-            var r = await _csvProcessor.WriteFileAsync<DealerViewModel, DealerViewModelCsvMap>(res.Items, cancellationToken);
-            return r;
+            var dealers = await _mediator.Send(query, cancellationToken);
+            return await _csvProcessor.WriteFileAsync<DealerViewModel, DealerViewModelCsvMap>(dealers.Items, cancellationToken);
 
         }
     }

@@ -20,9 +20,7 @@ public static class GetEvaluationOverviewPdf
         {
             var evaluation = await _mediator.Send(new GetEvaluationOverview.Query(request.EvaluationId), cancellationToken);
 
-            var result = await _mediator.Send(new GetPdfFromEvaluationOverview.Query(evaluation), cancellationToken);
-
-            return result;
+            return await _mediator.Send(new GetPdfFromEvaluationOverview.Query(evaluation), cancellationToken);
 
         }
     }

@@ -31,9 +31,7 @@ public static class GetNotificationsForSync
 
             NotFoundException.ThrowIfNull(user, "A user account with the specified ID was not found.");
 
-            var result = await _repo.GetNotificationListForSyncAsync(user.UserAccountId, cancellationToken);
-
-            return result;
+            return await _repo.GetNotificationListForSyncAsync(user.UserAccountId, cancellationToken);
         }
     }
 }

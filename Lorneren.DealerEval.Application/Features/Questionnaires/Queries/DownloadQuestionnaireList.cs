@@ -18,9 +18,7 @@ public static class DownloadQuestionnaireList
         {
             var list = await _repo.Items.ToListAsync(cancellationToken);
 
-            var csvFile = await _csvProcessor.WriteFileAsync<QuestionnaireList, QuestionnaireListOutputRecordMap>(list, cancellationToken);
-
-            return csvFile;
+            return await _csvProcessor.WriteFileAsync<QuestionnaireList, QuestionnaireListOutputRecordMap>(list, cancellationToken);
         }
     }
 }

@@ -39,9 +39,7 @@ public class ServiceBusMessageConverter<T> : JsonConverter<T>
                 throw new JsonException();
             }
 
-            var response = (T)JsonSerializer.Deserialize(jsonDocument.RootElement.GetRawText(), type, options)!;
-
-            return response;
+            return (T)JsonSerializer.Deserialize(jsonDocument.RootElement.GetRawText(), type, options)!;
         }
     }
 
