@@ -17,7 +17,7 @@ public class AppStateEffects
     }
 
     [EffectMethod(typeof(AppStateActions.InitializeRemoteData))]
-    public async Task LoadRoleZoneDistrictDataAsync(IDispatcher dispatcher)
+    public async Task LoadZoneDistrictDataAsync(IDispatcher dispatcher)
     {
         var allZones = await _zonesService.GetAllZonesAsync(CancellationToken.None);
         var districts = await _districtsService.SearchDistrictsAsync(new Lorneren.DealerEval.Application.Features.Districts.Queries.SearchDistricts.Query(), CancellationToken.None);

@@ -61,7 +61,7 @@ public class History : ComponentBase
         new BreadcrumbItem("Activity Log", null, true)
     ];
 
-    private QuestionnaireSummaryResponse _question;
+    private QuestionnaireSummaryResponse _questionnaire;
     private Guid _questionnaireId;
     private DateRange _selectedDateRange;
     private string _searchString;
@@ -89,11 +89,11 @@ public class History : ComponentBase
             return;
         }
 
-        _question = result.Data;
+        _questionnaire = result.Data;
 
         _breadcrumbs.RemoveAt(1);
         _breadcrumbs.RemoveAt(1);
-        _breadcrumbs.Insert(1, new BreadcrumbItem(_question.QuestionnaireName.Truncate(75), Lorneren.DealerEval.Web.Shared.Configuration.PageRoutes.Questionnaires.Edit(_questionnaireId)));
+        _breadcrumbs.Insert(1, new BreadcrumbItem(_questionnaire.QuestionnaireName.Truncate(75), Lorneren.DealerEval.Web.Shared.Configuration.PageRoutes.Questionnaires.Edit(_questionnaireId)));
     }
     #endregion
 
@@ -189,7 +189,7 @@ public class History : ComponentBase
         builder.OpenComponent<MudText>(9);
         builder.AddAttribute(10, "Typo", Typo.h6);
         builder.AddAttribute(11, "Class", "page-title");
-        builder.AddAttribute(12, "ChildContent", (RenderFragment)(text => text.AddContent(13, _question?.QuestionnaireName ?? "Loading...")));
+        builder.AddAttribute(12, "ChildContent", (RenderFragment)(text => text.AddContent(13, _questionnaire?.QuestionnaireName ?? "Loading...")));
         builder.CloseComponent();
 
         builder.OpenElement(14, "div");

@@ -218,7 +218,7 @@ public partial class Index : ComponentBase
         await LoadQuestionnaires();
     }
 
-    private string GetTypesMultiSelectText(List<string> selectedItems)
+    private string GetRolesMultiSelectText(List<string> selectedItems)
     {
         return selectedItems.Count >= Roles.ListForFiltering().Count() ? _typePlaceholder : string.Join(", ", selectedItems);
     }
@@ -304,7 +304,7 @@ public partial class Index : ComponentBase
                     __builder4.AddComponentParameter(53, "Class", (object)"lorneren-select");
                     __builder4.AddComponentParameter(54, "MultiSelection", (object)true);
                     __builder4.AddComponentParameter(55, "SelectedValuesChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<IEnumerable<Roles>>>(EventCallback.Factory.Create<IEnumerable<Roles>>(this, SelectedRolesChangedAsync)));
-                    __builder4.AddComponentParameter(56, "MultiSelectionTextFunc", (object)new Func<List<string>,string>(GetTypesMultiSelectText));
+                    __builder4.AddComponentParameter(56, "MultiSelectionTextFunc", (object)new Func<List<string>,string>(GetRolesMultiSelectText));
                     __builder4.AddComponentParameter(57, "SelectAll", (object)true);
                     __builder4.AddComponentParameter(58, "Clearable", (object)true);
                     __builder4.AddComponentParameter(59, "Dense", (object)true);

@@ -67,9 +67,9 @@ public class CustomReportStatePicker : StatePickerBase
 
     public string GetCustomReportDisplayText()
     {
-        var placeholder = GetMultiSelectText();
-        placeholder = placeholder == _placeholder ? GetDefaultCustomReportDisplayText() : placeholder;
-        return placeholder;
+        var multiSelectText = GetMultiSelectText();
+        multiSelectText = multiSelectText == _placeholder ? GetDefaultCustomReportDisplayText() : multiSelectText;
+        return multiSelectText;
     }
 
     [Inject] private IJSRuntime JSRuntime { get; set; }

@@ -20,7 +20,7 @@ public partial class DateRangeDropdownFilter
 
     private async Task SelectedDropdownValuesChangedAsync(IEnumerable<DateRangeOption> selectedValues)
     {
-        var firstOrDefault = selectedValues.FirstOrDefault();
-        await DateRangeChangedAsync(firstOrDefault);
+        var selectedOption = selectedValues.FirstOrDefault();
+        await DateRangeChangedAsync(selectedOption);
     }
 }

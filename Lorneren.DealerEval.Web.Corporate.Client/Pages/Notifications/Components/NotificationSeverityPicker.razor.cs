@@ -66,8 +66,8 @@ public class NotificationSeverityPicker : ComponentBase
     protected override void OnInitialized()
     {
         base.OnInitialized();
-        if (NotificationSeverities.TryFromValue(SelectedSeverityId, out var accountStatus))
-            ((List<NotificationSeverities>)_selectedSeverities).Add(NotificationSeverities.FromValue(SelectedSeverityId));
+        if (NotificationSeverities.TryFromValue(SelectedSeverityId, out var severity))
+            ((List<NotificationSeverities>)_selectedSeverities).Add(severity);
     }
 
     private Task ValueChanged(NotificationSeverities value) =>

@@ -31,11 +31,11 @@ public partial class QuestionGroup : ComponentBase
 
         var options = Globals.DefaultDialogOptions;
 
-        var dialog = await (await DialogService.ShowAsync<RenameDialog>("Rename Group", parameters, options)).Result;
+        var result = await (await DialogService.ShowAsync<RenameDialog>("Rename Group", parameters, options)).Result;
 
-        if (!dialog.Canceled)
+        if (!result.Canceled)
         {
-            await OnRename.InvokeAsync(new RenameQuestionEventArgs { FromName = Item.Name, ToName = (string)dialog.Data });
+            await OnRename.InvokeAsync(new RenameQuestionEventArgs { FromName = Item.Name, ToName = (string)result.Data });
         }
     }
 

@@ -88,8 +88,8 @@ public class SortableList : ComponentBase
     [JSInvokable]
     public void OnSortChangedJS(List<string> sortedIds)
     {
-        var something = Items.OrderBy(x => sortedIds.IndexOf(x.Key.ToString())).ToList();
-        OnSortChanged.InvokeAsync(new SortedEventArgs(something, sortedIds, ParentId));
+        var sortedItems = Items.OrderBy(x => sortedIds.IndexOf(x.Key.ToString())).ToList();
+        OnSortChanged.InvokeAsync(new SortedEventArgs(sortedItems, sortedIds, ParentId));
     }
 
     #region Dependency Injectors
