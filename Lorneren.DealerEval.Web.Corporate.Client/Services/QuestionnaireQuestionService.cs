@@ -18,25 +18,19 @@ public class QuestionnaireQuestionService(HttpClient client)
     {
         var url = ApiRoutes.QuestionnaireQuestions.Summary(questionnaireId, questionnaireQuestionId);
 
-        var response = await _client.GetAsync<ApiResult<QuestionnaireQuestionSummaryResponse>>(url);
-
-        return response;
+        return await _client.GetAsync<ApiResult<QuestionnaireQuestionSummaryResponse>>(url);
     }
 
     public async Task<PagedResult<QuestionnaireQuestionHistoryList>> SearchHistoryAsync(Guid questionnaireId, Guid questionnaireQuestionId, Query request)
     {
         var url = ApiRoutes.QuestionnaireQuestions.History(questionnaireId, questionnaireQuestionId);
 
-        var response = await _client.SearchAsync<QuestionnaireQuestionHistoryList, Query>(url, request);
-
-        return response;
+        return await _client.SearchAsync<QuestionnaireQuestionHistoryList, Query>(url, request);
     }
 
     public async Task<byte[]> DownloadAsync(Guid questionnaireId)
     {
-        var response = await _client.GetByteArrayAsync(ApiRoutes.QuestionnaireQuestions.Download(questionnaireId));
-
-        return response;
+        return await _client.GetByteArrayAsync(ApiRoutes.QuestionnaireQuestions.Download(questionnaireId));
     }
 
     public async Task<ApiResult<Guid>> AddQuestionAsync(Guid questionnaireId, QuestionModel question)

@@ -16,44 +16,32 @@ public class QuestionnaireService(HttpClient client)
 
     public async Task<ApiResult<IList<QuestionnaireList>>> GetQuestionnairesAsync()
     {
-        var response = await _client.GetAsync<ApiResult<IList<QuestionnaireList>>>("api/questionnaires");
-
-        return response;
+        return await _client.GetAsync<ApiResult<IList<QuestionnaireList>>>("api/questionnaires");
     }
 
     public async Task<ApiResult<QuestionnaireModel>> GetQuestionnaireAsync(Guid id)
     {
-        var response = await _client.GetAsync<ApiResult<QuestionnaireModel>>(ApiRoutes.Questionnaires.Detail(id));
-
-        return response;
+        return await _client.GetAsync<ApiResult<QuestionnaireModel>>(ApiRoutes.Questionnaires.Detail(id));
     }
 
     public async Task<ApiResult<QuestionnaireSummaryResponse>> GetSummaryAsync(Guid id)
     {
-        var response = await _client.GetAsync<ApiResult<QuestionnaireSummaryResponse>>(ApiRoutes.Questionnaires.Summary(id));
-
-        return response;
+        return await _client.GetAsync<ApiResult<QuestionnaireSummaryResponse>>(ApiRoutes.Questionnaires.Summary(id));
     }
 
     public async Task<byte[]> DownloadAsync()
     {
-        var response = await _client.GetByteArrayAsync(ApiRoutes.Questionnaires.Download);
-
-        return response;
+        return await _client.GetByteArrayAsync(ApiRoutes.Questionnaires.Download);
     }
 
     public async Task<PagedResult<QuestionnaireList>> SearchAsync(Query request)
     {
-        var response = await _client.SearchAsync<QuestionnaireList, Query>(ApiRoutes.Questionnaires.Search, request);
-
-        return response;
+        return await _client.SearchAsync<QuestionnaireList, Query>(ApiRoutes.Questionnaires.Search, request);
     }
 
     public async Task<PagedResult<QuestionnaireHistoryList>> SearchHistoryAsync(Guid questionnaireId, SearchQuestionnaireHistory.Query request)
     {
-        var response = await _client.SearchAsync<QuestionnaireHistoryList, SearchQuestionnaireHistory.Query>(ApiRoutes.Questionnaires.History(questionnaireId), request);
-
-        return response;
+        return await _client.SearchAsync<QuestionnaireHistoryList, SearchQuestionnaireHistory.Query>(ApiRoutes.Questionnaires.History(questionnaireId), request);
     }
 
     public async Task<ApiResult<AddQuestionnaireResponse>> AddQuestionnaireAsync(AddQuestionnaireRequest request)

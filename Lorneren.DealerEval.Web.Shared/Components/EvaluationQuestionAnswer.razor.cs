@@ -133,7 +133,7 @@ public class EvaluationQuestionAnswer : ComponentBase
 
     private void Edit()
     {
-        _previousStatus = EvaluationStatuses.FromValue(Answer.StatusId);
+        _previousStatus = Answer.StatusId;
         _previousUpdatedReason = Answer.UpdatedReason;
 
         Answer.UpdatedReason = string.Empty;
@@ -143,7 +143,7 @@ public class EvaluationQuestionAnswer : ComponentBase
 
     private void CancelEdit()
     {
-        Answer.StatusId = EvaluationStatuses.FromValue(_previousStatus.Value);
+        Answer.StatusId = _previousStatus;
 
         Answer.UpdatedReason = _previousUpdatedReason;
 
@@ -250,7 +250,7 @@ public class EvaluationQuestionAnswer : ComponentBase
             builder.AddAttribute(26, "Class", "evaluation-question-status");
             builder.AddAttribute(27, "EvaluationStatusId", Answer.StatusId.Value);
             builder.AddAttribute(28, "ChildContent", (RenderFragment)(chip =>
-                chip.AddContent(0, GetStatusName(EvaluationStatuses.FromValue(Answer.StatusId.Value)))));
+                chip.AddContent(0, GetStatusName(Answer.StatusId))));
             builder.CloseComponent();
         }
 

@@ -23,12 +23,7 @@ public static class ServiceCollectionExtensions
         .AddHttpMessageHandler<XsrfHttpMessageHandler>(); // insert XSRF Protection
 
         // HttpClient for api calls, taken from the named "Default" client
-        services.AddTransient(sp =>
-        {
-            var requiredService = sp.GetRequiredService<IHttpClientFactory>();
-            var client = requiredService.CreateClient("Default");
-            return client;
-        });
+        services.AddTransient(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("Default"));
     }
 
     public static void AddSerilog(this IServiceCollection services, WebAssemblyHostBuilder builder)

@@ -89,7 +89,7 @@ public class Detail : ComponentBase
         {
             ZoneId = _dsm.Zone?.Id,
             DistrictId = _dsm.District?.Id,
-            BusinessUnitIds = _dsm.BusinessUnits.Select(x => (int)x).ToList()
+            BusinessUnitIds = _dsm.BusinessUnits.Select(x => x.Value).ToList()
         }, CancellationToken.None);
 
         var dsmName = string.Join("_", new[] { _dsm.FirstName, _dsm.LastName }.Where(x => !string.IsNullOrEmpty(x)));
@@ -126,7 +126,7 @@ public class Detail : ComponentBase
             SalesDistrictIds = GetDistrictsFilter(),
             DealerLevels = _selectedLevels.Select(x => x.Value).ToList(),
             DsmEvaluationStatusIds = _selectedStatuses.Select(x => x.Value).ToList(),
-            BusinessUnitIds = _dsm.BusinessUnits.Select(x => (int)x).ToList(),
+            BusinessUnitIds = _dsm.BusinessUnits.Select(x => x.Value).ToList(),
             OrderBy = $"{state.SortLabel} {state.SortDirection}",
             PageStart = state.Page,
             PageSize = state.PageSize

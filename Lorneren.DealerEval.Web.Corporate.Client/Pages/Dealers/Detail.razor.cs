@@ -58,8 +58,7 @@ namespace Lorneren.DealerEval.Web.Corporate.Client.Pages.Dealers
 
         private async Task LoadDealerAsync()
         {
-            var dealer = await DealerService.GetAsync(DealerIdParam, CancellationToken.None);
-            _dealer = dealer;
+            _dealer = await DealerService.GetAsync(DealerIdParam, CancellationToken.None);
             if (_dealer is null)
             {
                 _notFound = true;

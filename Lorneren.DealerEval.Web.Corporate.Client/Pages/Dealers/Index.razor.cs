@@ -59,8 +59,7 @@ public partial class Index
     protected override async Task OnInitializedAsync()
     {
         _businessUnitId = State.Value.BusinessUnit.Value;
-        var module = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./js/saveAsFile.js");
-        _jsModule = module;
+        _jsModule = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./js/saveAsFile.js");
     }
 
     private async Task<TableData<DealerViewModel>> ServerReload(TableState state, CancellationToken cancellationToken)
@@ -98,9 +97,9 @@ public partial class Index
 
     private async Task ExportToCsvAsync()
     {
-        var memoryStream = await DealerService.GetCsvExportAsync(CancellationToken.None);
+        var csv = await DealerService.GetCsvExportAsync(CancellationToken.None);
         var fileName = $"DealersExport_{TimeProvider.GetUtcNow():MM-dd-yyyy}.csv";
-        await FileUtil.SaveAs(_jsModule, fileName, memoryStream);
+        await FileUtil.SaveAs(_jsModule, fileName, csv);
     }
     
     private async Task SelectedLevelsChangedAsync(IEnumerable<Levels> selectedLevels)

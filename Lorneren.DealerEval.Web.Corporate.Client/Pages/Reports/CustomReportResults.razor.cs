@@ -125,12 +125,10 @@ public partial class CustomReportResults
 
     async Task LoadMetricsAsync()
     {
-        var metrics = await ReportService.GetReportMetricsAsync(new Application.Features.Report.Queries.GetCustomReportMetrics.Query
+        _metrics = await ReportService.GetReportMetricsAsync(new Application.Features.Report.Queries.GetCustomReportMetrics.Query
         {
             Filters = GetFilters()
         });
-
-        _metrics = metrics;
     }
 
     EvaluationsSearchFilters GetFilters()

@@ -1,5 +1,6 @@
 using Lorneren.DealerEval.Application.Common.Extensions;
 using Lorneren.DealerEval.Application.Features.Dealers.Models;
+using Lorneren.DealerEval.Web.Shared.Configuration;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
@@ -69,13 +70,13 @@ public partial class DealerImage
             var resizedFileLarge = await arg.RequestImageFileAsync(arg.ContentType, 1200, 1200);
             var bufferLarge = new byte[resizedFileLarge.Size];
 
-            await using var streamLarge = resizedFileLarge.OpenReadStream(8388608);
+            await using var streamLarge = resizedFileLarge.OpenReadStream(Globals.MaxImageUploadSize);
             await streamLarge.ReadAtLeastAsync(bufferLarge, bufferLarge.Length, throwOnEndOfStream: false);
 
             var resizedFileSmall = await arg.RequestImageFileAsync(arg.ContentType, 250, 250);
             var bufferSmall = new byte[resizedFileSmall.Size];
 
-            await using var streamSmall = resizedFileSmall.OpenReadStream(8388608);
+            await using var streamSmall = resizedFileSmall.OpenReadStream(Globals.MaxImageUploadSize);
             await streamSmall.ReadAtLeastAsync(bufferSmall, bufferSmall.Length, throwOnEndOfStream: false);
 
             PhotoLarge ??= new DealerImageModel { ImageId = Guid.NewGuid() };
