@@ -85,9 +85,9 @@ public class DateUtilities : IDateUtilities
     
     public int GetDaysToCure(DateTime evalCompletedDateUtc)
     {
-        var end = _timeProvider.GetUtcNow().Date;
+        var today = _timeProvider.GetUtcNow().Date;
 
-        var daysToCure = (GetEndOfFollowingQuarter(evalCompletedDateUtc).Date - end).Days;
+        var daysToCure = (GetEndOfFollowingQuarter(evalCompletedDateUtc).Date - today).Days;
 
         return daysToCure >= 0 ? daysToCure : 0;
     }
